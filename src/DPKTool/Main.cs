@@ -872,9 +872,10 @@ namespace DPKTool
 			{
 				process.StartInfo = processStartInfo;
 				process.Start();
-				// Standard output is read to the end before ExitCode is read, so the process has
-				// finished by then. Without this, a full pipe could block it.
+				// Standard output is read to the end first, so a full pipe cannot block the tool;
+				// its end can come before the exit, so the exit is waited for before ExitCode.
 				string str = process.StandardOutput.ReadToEnd();
+				process.WaitForExit();
 				num = (long)process.ExitCode;
 				if (IsShowLog && num != (long)0)
 				{

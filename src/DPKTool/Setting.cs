@@ -331,6 +331,7 @@ namespace DPKTool
         /// <param name="e"></param>
         private void cmsItemDelete_Click(object sender, EventArgs e) {
             string fatherNode = string.Empty;
+            string chosenNode = string.Empty;
             try {
                 TreeNode Node = tvItems.SelectedNode;
                 if (Node == null) {
@@ -342,6 +343,7 @@ namespace DPKTool
                     // listRootNode wins, so the order of that list decides which path is used.
                     if (Node.Text.Contains(comp.Name)) {
                         fatherNode = comp.Path;
+                        chosenNode = comp.Name;
                         break;
                     }
                 }
@@ -363,8 +365,7 @@ namespace DPKTool
                 if (xnl == null || xnl.Count < 1) {
                     return;
                 }
-                // Only the first CloudConfigurationID or BusinessID child found under the parent
-                // is removed, whichever comes first in document order. The loop stops right after
+                // Only the child named as the chosen entry is removed. The loop stops right after
                 // RemoveChild because removing a child while still enumerating ChildNodes is not
                 // allowed.
                 foreach (System.Xml.XmlNode xn in xnl) {
@@ -372,6 +373,8 @@ namespace DPKTool
                     switch (xn.Name) {
                         case OA3Node.CloudConfigurationID:
                         case OA3Node.BusinessID:
+                            if (xn.Name != chosenNode)
+                                break;
                             parNode.RemoveChild(xn);
                             xmlDoc.Save(CFG_OA3TOOL);
                             isBreak = true;

@@ -46,9 +46,10 @@ namespace RentaTo
             try
             {
                 p.Start();
-                // Output is read to the end before the exit code is checked. Only exit code zero
-                // counts as success; any exception leaves success false.
+                // Output is read to the end, then the exit is waited for before the exit code is
+                // checked. Only exit code zero counts as success; any exception leaves success false.
                 log = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
                 if (p.ExitCode == 0) success = true;
                 p.Close();
             }
