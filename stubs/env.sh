@@ -35,9 +35,12 @@ _add LD_PRELOAD "$DPK_OUT/lib/libwinapi.so"
 _add LD_LIBRARY_PATH "$DPK_OUT/lib"
 _add PATH "$DPK_OUT/bin"
 
-# --- Firmware and vendor tools (stubs/FirmwareTools, `wmic` on PATH, DPK_FIRMWARE): the lead adds
-# them here. ---
-# --- end of the firmware part ---
+# The firmware and vendor tools (stubs/FirmwareTools, built by the program's own build): `wmic`
+# on PATH, and the firmware folder, with a board serial number at first.
+_add PATH "$DPK_STUBS/FirmwareTools/bin"
+export DPK_FIRMWARE=${DPK_FIRMWARE:-$DPK_OUT/firmware}
+mkdir -p "$DPK_FIRMWARE"
+[ -e "$DPK_FIRMWARE/serial" ] || echo SN0001 > "$DPK_FIRMWARE/serial"
 
 # dpk_prepare_folder DIR: Utils.GetOSVersion looks for the literal file name
 # "C:\Windows\System32\cmd.exe" in the working folder, and FileVersionInfo first checks its mapped
