@@ -1,0 +1,114 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Resources;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DPKTool;
+using RentaTo;
+using Xunit;
+
+namespace DPKTool.Tests
+{
+    public class FormTests
+    {
+        static FormTests()
+        {
+            Main.LocRM = new ResourceManager("DPKTool.language.en-US", typeof(Main).Assembly);
+        }
+
+        /// <summary>
+        /// Runs show on its own thread, as the jobs do, and clicks the button captioned click.
+        /// </summary>
+        internal static DialogResult Answer(Func<DialogResult> show, string click)
+        {
+            Task<DialogResult> answer = Task.Run(show);
+            Button button = null;
+            for (int i = 0; i < 100 && button == null; i++)
+            {
+                Thread.Sleep(100);
+                button = Application.OpenForms.Cast<Form>().ToList().SelectMany(f => AllButtons(f))
+                    .FirstOrDefault(b => b.Text == click);
+            }
+            Assert.NotNull(button);
+            button.Invoke(new Action(button.PerformClick));
+            Assert.True(answer.Wait(5000));
+            return answer.Result;
+        }
+
+        static System.Collections.Generic.IEnumerable<Button> AllButtons(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is Button)
+                    yield return (Button)c;
+                foreach (Button b in AllButtons(c))
+                    yield return b;
+            }
+        }
+
+        [Fact]
+        public void MsgBoxEx_AnswersTheClickedButtonInMessageBoxOrder()
+        {
+            Assert.Equal(DialogResult.Cancel, Answer(() => MsgBoxEx.Show("t", "c", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, new[] { "EraseDPK", "Cancel" }), "Cancel"));
+            Assert.Equal(DialogResult.OK, Answer(() => MsgBoxEx.Show("t", "c", MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, new[] { "EraseDPK", "Cancel" }), "EraseDPK"));
+            Assert.Equal(DialogResult.No, Answer(() => MsgBoxEx.Show("t", "c", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new[] { "ReportCBR", "EraseDPK", "Cancel" }), "EraseDPK"));
+        }
+
+        [Fact]
+        public void SNTPClient_ReadsTheServersReceiveTimeAsLocalTime()
+        {
+            DateTime sent = new DateTime(2024, 5, 6, 7, 8, 9, DateTimeKind.Utc);
+            using (UdpClient server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 123)))
+            {
+                Task.Run(() =>
+                {
+                    IPEndPoint client = new IPEndPoint(IPAddress.Any, 0);
+                    byte[] request = server.Receive(ref client);
+                    byte[] answer = new byte[48];
+                    answer[0] = 0x1C;
+                    byte[] seconds = BitConverter.GetBytes((uint)(sent - new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds);
+                    Array.Reverse(seconds);
+                    seconds.CopyTo(answer, 32);
+                    server.Send(answer, answer.Length, client);
+                });
+                SNTPClient sntp = new SNTPClient("127.0.0.1");
+                sntp.Connect();
+                Assert.Equal(sent.ToLocalTime(), sntp.ReceiveTimestamp);
+            }
+            // Nobody answers: Connect throws, and SyncSystemTime logs and retries.
+            Assert.ThrowsAny<Exception>(() => new SNTPClient("127.0.0.1").Connect());
+        }
+
+        [Fact]
+        public void ExtApp_ReadsTheExitCodeOnlyAfterTheExit()
+        {
+            // The tool closes its output, then exits later: the code must still be read.
+            string log;
+            Assert.True(ExeNet.ExtApp("/bin/sh", out log, "-c", "\"echo done; exec >&-; sleep 0.5; exit 0\""));
+            Assert.Equal("done\n", log);
+            Assert.False(ExeNet.ExtApp("/bin/sh", out log, "-c", "\"exit 3\""));
+        }
+
+        [Fact]
+        public void SettingDelete_RemovesTheChosenEntryOnly()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Setting.CFG_OA3TOOL.Replace('\\', '/')));
+            File.WriteAllText(Setting.CFG_OA3TOOL, "<OA3><ServerBased><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>");
+            using (Setting setting = new Setting())
+            {
+                TreeView tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
+                typeof(Setting).GetMethod("BandtvItemsData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, new object[] { false });
+                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb");
+                typeof(Setting).GetMethod("cmsItemDelete_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, new object[] { null, EventArgs.Empty });
+            }
+            string cfg = File.ReadAllText(Setting.CFG_OA3TOOL);
+            Assert.Contains("<CloudConfigurationID>cc</CloudConfigurationID>", cfg);
+            Assert.DoesNotContain("BusinessID", cfg);
+        }
+    }
+}

@@ -1,0 +1,243 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DPKTool;
+using Xunit;
+
+// Main keeps its state in statics and in files beside the program: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DPKTool.Tests
+{
+    /// <summary>
+    /// The Online, Offline and Erase jobs through Main's own code, on the firmware stand-in
+    /// (stubs/FirmwareTools) in a new DPK_FIRMWARE folder for each test.
+    /// </summary>
+    public class JobTests : IDisposable
+    {
+        string firmware;
+        readonly Main main;
+
+        static JobTests()
+        {
+            // The program's folder paths end with a separator (its BaseDirectory does, as on
+            // Windows); the test AppDomain's under Mono does not: add it and work out Main's and
+            // Setting's paths again.
+            AppDomainSetup setup = (AppDomainSetup)typeof(AppDomain).GetProperty("SetupInformationNoCopy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(AppDomain.CurrentDomain);
+            if (!setup.ApplicationBase.EndsWith("/"))
+            {
+                setup.ApplicationBase += "/";
+                typeof(Setting).TypeInitializer.Invoke(null, null);
+                typeof(Main).TypeInitializer.Invoke(null, null);
+            }
+        }
+
+        public JobTests()
+        {
+            NewFirmware(null, null);
+            foreach (string dir in new[] { Main.BIN_PATH, Main.OFFLINE_PATH })
+            {
+                if (Directory.Exists(dir))
+                    Directory.Delete(dir, true);
+            }
+            File.Delete(Main.LOG_FILE);
+            main = new Main("en-US");
+            // No report marker left by an earlier test.
+            Utils.DeleteFile((string)typeof(Main).GetField("REPORT_LOG_FILE", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+        }
+
+        public void Dispose()
+        {
+            main.Dispose();
+        }
+
+        void NewFirmware(string key, string keyId)
+        {
+            firmware = Path.Combine(Path.GetTempPath(), "dpk-firmware-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(firmware);
+            File.WriteAllText(Path.Combine(firmware, "serial"), "SN0001");
+            if (key != null)
+                File.WriteAllText(Path.Combine(firmware, "key"), key);
+            if (keyId != null)
+                File.WriteAllText(Path.Combine(firmware, "keyid"), keyId);
+            Environment.SetEnvironmentVariable("DPK_FIRMWARE", firmware);
+        }
+
+        string Firmware(string file)
+        {
+            string path = Path.Combine(firmware, file);
+            return File.Exists(path) ? File.ReadAllText(path).Trim() : string.Empty;
+        }
+
+        object Call(string method, params object[] args)
+        {
+            return typeof(Main).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, args);
+        }
+
+        /// <summary>
+        /// Clicks the job's button, answers its dialogs with the given captions, and waits until the
+        /// job gives Exit back.
+        /// </summary>
+        void Run(string job, params string[] answers)
+        {
+            // As Form1_Load does: the key ID in the firmware decides between writing and erasing.
+            Call("ShowDpkOrSnInfo", null, null, null);
+            Call(job, null, EventArgs.Empty);
+            foreach (string caption in answers)
+                Click(caption);
+            Button exit = (Button)typeof(Main).GetField("btnExit", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+            for (int i = 0; i < 300 && !exit.Enabled; i++)
+                Thread.Sleep(100);
+            Assert.True(exit.Enabled);
+        }
+
+        static void Click(string caption)
+        {
+            Button button = null;
+            for (int i = 0; i < 300 && button == null; i++)
+            {
+                Thread.Sleep(100);
+                button = Application.OpenForms.Cast<Form>().ToList().SelectMany(Buttons).FirstOrDefault(b => b.Text == caption && b.Visible);
+            }
+            Assert.NotNull(button);
+            button.Invoke(new Action(button.PerformClick));
+        }
+
+        static IEnumerable<Button> Buttons(Control parent)
+        {
+            return parent.Controls.OfType<Button>().Concat(parent.Controls.Cast<Control>().SelectMany(Buttons));
+        }
+
+        static string Log()
+        {
+            return File.ReadAllText(Main.LOG_FILE);
+        }
+
+        [Fact]
+        public void Online_DownloadsWritesAndReportsANewKey()
+        {
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.IPAddress, "127.0.0.1");
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.BusinessID, "b1");
+            Run("btnOnline_Click", "Download");
+            Assert.Equal("3300000000001", Firmware("keyid"));
+            Assert.Equal(29, Firmware("key").Length);
+            Assert.Equal("3300000000001", Firmware("reported"));
+            Assert.Equal("3300000000001", Main.BIOSDPKID);
+            Assert.True(File.Exists(Main.CURRENT_DIR_PATH + "OA3_LOG/3300000000001.log"));
+        }
+
+        [Fact]
+        public void Online_StopsAtAnInvalidServerIP()
+        {
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.BusinessID, "b1");
+            Run("btnOnline_Click");
+            Assert.Contains("Server IP address is invalid", Log());
+            Assert.Equal(string.Empty, Firmware("issued"));
+        }
+
+        [Fact]
+        public void Offline_WritesReportsAndRemovesEachKeyXmlInTurn()
+        {
+            foreach (string id in new[] { "3311111111111", "3322222222222" })
+                File.WriteAllText(Path.Combine(Main.OFFLINE_DPK_PATH, id + ".xml"), "<Key><ProductKey>BCDFG-HJKMP-QRTVW-XY234-6789" + id[3] + "</ProductKey><ProductKeyID>" + id + "</ProductKeyID></Key>");
+            foreach (string id in new[] { "3311111111111", "3322222222222" })
+            {
+                // The next machine on the line.
+                NewFirmware(null, null);
+                Run("btnOffline_Click");
+                Assert.Equal(id, Firmware("keyid"));
+                Assert.True(File.Exists(Path.Combine(Main.OFFLINE_CBR_PATH, id + ".xml")));
+                Assert.False(File.Exists(Path.Combine(Main.OFFLINE_DPK_PATH, id + ".xml")));
+            }
+            Assert.False(File.Exists(Main.OFFLINE_DPK_BIN_FILE));
+        }
+
+        [Fact]
+        public void Offline_StopsWithNoKeyXml()
+        {
+            Run("btnOffline_Click");
+            Assert.Contains("No xml file in:", Log());
+            Assert.Equal(string.Empty, Firmware("key"));
+        }
+
+        [Fact]
+        public void Erase_ClearsTheKeyInTheFirmware()
+        {
+            NewFirmware("BCDFG-HJKMP-QRTVW-XY234-67899", "3399999999999");
+            Run("btnOffline_Click", "EraseDPK", "OK");
+            Assert.Equal(string.Empty, Firmware("key"));
+            Assert.Contains("DPK erased success", Log());
+        }
+
+        [Fact]
+        public void Write_RefusedWhenTheFirmwareHoldsAKeyOfUnknownID()
+        {
+            // A key with no key ID reads as no key, so the job writes and the tool refuses: 191.
+            NewFirmware("BCDFG-HJKMP-QRTVW-XY234-67899", null);
+            File.WriteAllText(Path.Combine(Main.OFFLINE_DPK_PATH, "3311111111111.xml"), "<Key><ProductKey>BCDFG-HJKMP-QRTVW-XY234-67891</ProductKey><ProductKeyID>3311111111111</ProductKeyID></Key>");
+            Run("btnOffline_Click", "No");
+            Assert.Contains("191:BIOS exist DPK", Log());
+            Assert.Equal("BCDFG-HJKMP-QRTVW-XY234-67899", Firmware("key"));
+            Assert.True(File.Exists(Path.Combine(Main.OFFLINE_DPK_PATH, "3311111111111.xml")));
+        }
+
+        [Fact]
+        public void Erase_RefusedWhenTheKeyIsAlreadyGone()
+        {
+            // The key is read at start and erased elsewhere before the job: 183.
+            NewFirmware("BCDFG-HJKMP-QRTVW-XY234-67899", "3399999999999");
+            Call("ShowDpkOrSnInfo", null, null, null);
+            File.Delete(Path.Combine(firmware, "key"));
+            Call("btnOffline_Click", null, EventArgs.Empty);
+            Click("EraseDPK");
+            Click("OK");
+            Click("No");
+            Assert.Contains("183:Bios not exist DPK", Log());
+        }
+
+        [Fact]
+        public void InjectSN_WritesTheAutoSNSerialAndCountsOn()
+        {
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.AutoSN_Switch, "1");
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.SNFixStart, "AB");
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.SNChange, "0009");
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.SNFixEnd, "Z");
+            System.Threading.Tasks.Task dialog = System.Threading.Tasks.Task.Run(() => Call("lbCopyright_DoubleClick", null, EventArgs.Empty));
+            Click("Write SN");
+            Assert.True(dialog.Wait(10000));
+            Assert.Equal("AB0009Z", Firmware("serial"));
+            Assert.Equal("0010", Utils.ReadXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.SNChange));
+        }
+
+        [Fact]
+        public void InjectSN_RefusesAnSNChangeThatIsNoNumberOrPastTheMax()
+        {
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.AutoSN_Switch, "1");
+            foreach (string change in new[] { "12a", "100000" })
+            {
+                Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.SNChange, change);
+                System.Threading.Tasks.Task dialog = System.Threading.Tasks.Task.Run(() => Call("lbCopyright_DoubleClick", null, EventArgs.Empty));
+                Click("Write SN");
+                Form injectSN = Application.OpenForms.OfType<InjectSN>().Single();
+                injectSN.Invoke(new Action(injectSN.Close));
+                Assert.True(dialog.Wait(10000));
+            }
+            Assert.Contains("SNChange is not a number:12a", Log());
+            Assert.Contains("SNChange is past SNChangeMax:100000", Log());
+            Assert.Contains("SN is empty", Log());
+            Assert.Equal("SN0001", Firmware("serial"));
+        }
+
+        [Fact]
+        public void StartProcess_ReadsTheExitCodeOnlyAfterTheExit()
+        {
+            // The tool closes its output before it exits.
+            Assert.Equal(0, main.StartProcess("/bin/sh", false, "-c", "\"exec >&-; sleep 0.5; exit 0\""));
+            Assert.Equal(3, main.StartProcess("/bin/sh", false, "-c", "\"exit 3\""));
+        }
+    }
+}
