@@ -27,7 +27,9 @@ namespace BarcodeEncoder
                 Options = new EncodingOptions { Width = width, Height = height, Margin = 0, PureBarcode = !IncludeLabel },
                 Renderer = new BitmapRenderer { Foreground = ForeColor, Background = Color.White }
             };
-            return writer.Write(data);
+            // Mono's PictureBox draws nothing of the bitmap ZXing returns, but draws a copy of it.
+            using (Bitmap image = writer.Write(data))
+                return new Bitmap(image);
         }
     }
 }
