@@ -14,6 +14,7 @@ if [ -z "${DISPLAY:-}" ]; then
 fi
 cd "$app"
 if [ "${1:-}" = --offline ]; then
-  exec unshare -n mono DPKTool.exe
+  # a network namespace of its own, with only loopback (which Mono's forms driver needs)
+  exec unshare -n sh -c 'ip link set lo up && exec mono DPKTool.exe'
 fi
 exec mono DPKTool.exe
