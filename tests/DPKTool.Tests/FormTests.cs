@@ -102,13 +102,37 @@ namespace DPKTool.Tests
             using (Setting setting = new Setting())
             {
                 TreeView tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
-                typeof(Setting).GetMethod("BandtvItemsData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, new object[] { false });
+                Call(setting, "BandtvItemsData", false);
                 tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb");
-                typeof(Setting).GetMethod("cmsItemDelete_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, new object[] { null, EventArgs.Empty });
+                Call(setting, "cmsItemDelete_Click", null, EventArgs.Empty);
             }
             string cfg = File.ReadAllText(Setting.CFG_OA3TOOL);
             Assert.Contains("<CloudConfigurationID>cc</CloudConfigurationID>", cfg);
             Assert.DoesNotContain("BusinessID", cfg);
+        }
+
+        [Fact]
+        public void Setting_DescribesAndModifiesTheChosenEntry()
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Setting.CFG_OA3TOOL.Replace('\\', '/')));
+            File.WriteAllText(Setting.CFG_OA3TOOL, "<OA3><ServerBased><KeyProviderServerLocation><IPAddress>x.x.x.x</IPAddress></KeyProviderServerLocation></ServerBased></OA3>");
+            using (Setting setting = new Setting())
+            {
+                TreeView tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
+                Call(setting, "BandtvItemsData", false);
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Assert.Equal(Main.LocRM.GetString("cfgRM_IPAddress"), setting.Controls.Find("rbReadMe", true)[0].Text);
+                Call(setting, "cmsItemModify_Click", null, EventArgs.Empty);
+                setting.Controls.Find("tbValue", true)[0].Text = "127.0.0.1";
+                Call(setting, "btnModify_Click", null, EventArgs.Empty);
+                Assert.Equal("IPAddress = 127.0.0.1", tree.Nodes[0].Nodes[0].Text);
+            }
+            Assert.Equal("127.0.0.1", Utils.ReadXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.IPAddress));
+        }
+
+        static void Call(Setting setting, string method, params object[] args)
+        {
+            typeof(Setting).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, args);
         }
     }
 }

@@ -200,6 +200,46 @@ namespace DPKTool.Tests
         }
 
         [Fact]
+        public void Start_ShowsTheToolVersionTheKeyAndTheSerial()
+        {
+            NewFirmware("BCDFG-HJKMP-QRTVW-XY234-67899", "3399999999999");
+            Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.ShowDPKDetail, "1");
+            Call("Form1_Load", null, EventArgs.Empty);
+            Assert.Equal("MDOS | OA3Tool version: 10.0.19041.1", Control("gbOperation").Text);
+            Assert.Equal("KeyID:3399999999999", Control("lbKeyID").Text);
+            Assert.Equal("Key:BCDFG-HJKMP-QRTVW-XY234-67899", Control("lbKey").Text);
+            Assert.Equal("SN:SN0001", Control("lbSN").Text);
+            Assert.Contains("==================<<<<< START >>>>>==================", Log());
+        }
+
+        [Fact]
+        public void DateTimeSettings_SetsTheClockThroughSetLocalTime()
+        {
+            string record = Path.Combine(Environment.GetEnvironmentVariable("DPK_STATE"), "localtime");
+            File.Delete(record);
+            System.Threading.Tasks.Task dialog = System.Threading.Tasks.Task.Run(() => Call("lbTime_DoubleClick", null, EventArgs.Empty));
+            Click("Save");
+            Assert.True(dialog.Wait(10000));
+            Assert.True(File.Exists(record));
+            Assert.Contains("The New Date&Time:", Log());
+        }
+
+        [Fact]
+        public void Setting_WithoutTheAuthorizationShowsTheUserIDInstead()
+        {
+            System.Threading.Tasks.Task dialog = System.Threading.Tasks.Task.Run(() => Call("btnSetting_Click", null, EventArgs.Empty));
+            Click("Close");
+            Assert.True(dialog.Wait(10000));
+            Assert.False(File.Exists(Main.QUADAREL));
+            Assert.Empty(Application.OpenForms.OfType<Setting>());
+        }
+
+        Control Control(string name)
+        {
+            return (Control)typeof(Main).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(main);
+        }
+
+        [Fact]
         public void InjectSN_WritesTheAutoSNSerialAndCountsOn()
         {
             Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.AutoSN_Switch, "1");
