@@ -15,7 +15,7 @@ namespace DPKTool.Tests
 {
     /// <summary>
     /// The Online, Offline and Erase jobs through Main's own code, on the firmware stand-in
-    /// (stubs/FirmwareTools) in a new DPK_FIRMWARE folder for each test.
+    /// (stubs/FirmwareTools) in a DPK_FIRMWARE folder made anew for each machine.
     /// </summary>
     public class JobTests : IDisposable
     {
@@ -57,7 +57,9 @@ namespace DPKTool.Tests
 
         void NewFirmware(string key, string keyId)
         {
-            firmware = Path.Combine(Path.GetTempPath(), "dpk-firmware-" + Guid.NewGuid().ToString("N"));
+            firmware = Path.Combine(Main.CURRENT_DIR_PATH, "firmware");
+            if (Directory.Exists(firmware))
+                Directory.Delete(firmware, true);
             Directory.CreateDirectory(firmware);
             File.WriteAllText(Path.Combine(firmware, "serial"), "SN0001");
             if (key != null)
