@@ -24,31 +24,25 @@ namespace DPKTool.Tests
         /// <summary>
         /// Runs show on its own thread, as the jobs do, and clicks the button captioned click.
         /// </summary>
-        internal static DialogResult Answer(Func<DialogResult> show, string click)
+        static DialogResult Answer(Func<DialogResult> show, string click)
         {
             Task<DialogResult> answer = Task.Run(show);
-            Button button = null;
-            for (int i = 0; i < 100 && button == null; i++)
-            {
-                Thread.Sleep(100);
-                button = Application.OpenForms.Cast<Form>().ToList().SelectMany(f => AllButtons(f))
-                    .FirstOrDefault(b => b.Text == click);
-            }
-            Assert.NotNull(button);
-            button.Invoke(new Action(button.PerformClick));
+            JobTests.Click(click);
             Assert.True(answer.Wait(5000));
             return answer.Result;
         }
 
-        static System.Collections.Generic.IEnumerable<Button> AllButtons(Control parent)
+        /// <summary>
+        /// The Setting dialog (behind the licence check) on a settings file of the given content.
+        /// </summary>
+        static Setting OpenSetting(string cfg, out TreeView tree)
         {
-            foreach (Control c in parent.Controls)
-            {
-                if (c is Button)
-                    yield return (Button)c;
-                foreach (Button b in AllButtons(c))
-                    yield return b;
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(Setting.CFG_OA3TOOL.Replace('\\', '/')));
+            File.WriteAllText(Setting.CFG_OA3TOOL, cfg);
+            Setting setting = new Setting();
+            tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
+            Call(setting, "BandtvItemsData", false);
+            return setting;
         }
 
         [Fact]
@@ -97,12 +91,9 @@ namespace DPKTool.Tests
         [Fact]
         public void SettingDelete_RemovesTheChosenEntryOnly()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Setting.CFG_OA3TOOL.Replace('\\', '/')));
-            File.WriteAllText(Setting.CFG_OA3TOOL, "<OA3><ServerBased><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>");
-            using (Setting setting = new Setting())
+            TreeView tree;
+            using (Setting setting = OpenSetting("<OA3><ServerBased><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>", out tree))
             {
-                TreeView tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
-                Call(setting, "BandtvItemsData", false);
                 tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb");
                 Call(setting, "cmsItemDelete_Click", null, EventArgs.Empty);
             }
@@ -114,12 +105,9 @@ namespace DPKTool.Tests
         [Fact]
         public void Setting_DescribesAndModifiesTheChosenEntry()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Setting.CFG_OA3TOOL.Replace('\\', '/')));
-            File.WriteAllText(Setting.CFG_OA3TOOL, "<OA3><ServerBased><KeyProviderServerLocation><IPAddress>x.x.x.x</IPAddress></KeyProviderServerLocation></ServerBased></OA3>");
-            using (Setting setting = new Setting())
+            TreeView tree;
+            using (Setting setting = OpenSetting("<OA3><ServerBased><KeyProviderServerLocation><IPAddress>x.x.x.x</IPAddress></KeyProviderServerLocation></ServerBased></OA3>", out tree))
             {
-                TreeView tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
-                Call(setting, "BandtvItemsData", false);
                 tree.SelectedNode = tree.Nodes[0].Nodes[0];
                 Assert.Equal(Main.LocRM.GetString("cfgRM_IPAddress"), setting.Controls.Find("rbReadMe", true)[0].Text);
                 Call(setting, "cmsItemModify_Click", null, EventArgs.Empty);

@@ -97,7 +97,7 @@ namespace DPKTool.Tests
             Assert.True(exit.Enabled);
         }
 
-        static void Click(string caption)
+        internal static void Click(string caption)
         {
             Button button = null;
             for (int i = 0; i < 300 && button == null; i++)
