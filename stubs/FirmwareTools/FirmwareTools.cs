@@ -9,7 +9,7 @@
 //   keys     "<keyid> <key>" lines of every key assembled, so a written key's ID is known
 //   issued   the key server's count of keys handed out
 //   reported the key IDs reported to the key server, one a line
-// Started as FirmwareTools with "sntp <address> <minutes> [port]" it stands in for the key
+// Started as FirmwareTools with "sntp <address> <minutes>" it stands in for the key
 // server's time: it answers SNTP requests with this machine's clock shifted by <minutes>.
 using System;
 using System.IO;
@@ -32,7 +32,7 @@ namespace FirmwareTools
         {
             string name = Path.GetFileNameWithoutExtension(Assembly.GetEntryAssembly().Location).ToLower();
             if (args.Length > 2 && args[0] == "sntp")
-                return Sntp(args[1], int.Parse(args[2]), args.Length > 3 ? int.Parse(args[3]) : 123);
+                return Sntp(args[1], int.Parse(args[2]));
             if (string.IsNullOrEmpty(Firmware))
             {
                 Console.WriteLine("DPK_FIRMWARE is not set");
@@ -235,11 +235,11 @@ namespace FirmwareTools
             return 0;
         }
 
-        static int Sntp(string address, int minutes, int port)
+        static int Sntp(string address, int minutes)
         {
-            using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Parse(address), port)))
+            using (UdpClient udp = new UdpClient(new IPEndPoint(IPAddress.Parse(address), 123)))
             {
-                Console.WriteLine("SNTP on {0}:{1}, this machine's clock {2:+0;-0} minutes", address, port, minutes);
+                Console.WriteLine("SNTP on {0}:123, this machine's clock {1:+0;-0} minutes", address, minutes);
                 while (true)
                 {
                     IPEndPoint client = null;
