@@ -905,6 +905,12 @@ namespace DPKTool
 
 		public void ShowLog(string showMsg, string writeMsg)
 		{
+			// The job threads hand the call over to the window's thread.
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new Action<string, string>(this.ShowLog), new object[] { showMsg, writeMsg });
+				return;
+			}
 			string str = string.Format("{0} >>> {1}\r\n", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), showMsg);
 			string str1 = string.Format("{0} >>> {1}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), writeMsg);
 			// An empty showMsg writes only to the file. An empty writeMsg shows text only on
