@@ -118,7 +118,6 @@ namespace DPKTool
             this.dateTimePicker1.Format = DateTimePickerFormat.Custom;
             this.dateTimePicker1.ImeMode = ImeMode.NoControl;
             this.dateTimePicker1.Location = new Point(26, 23);
-            this.dateTimePicker1.MaxDate = new DateTime(2020, 1, 1, 0, 0, 0, 0);
             this.dateTimePicker1.MinDate = new DateTime(2015, 1, 20, 0, 0, 0, 0);
             this.dateTimePicker1.Name = "dateTimePicker1";
             this.dateTimePicker1.ShowUpDown = true;
