@@ -33,13 +33,19 @@ namespace DPKTool.Tests
         }
 
         /// <summary>
-        /// The Setting dialog (behind the licence check) on a settings file of the given content.
+        /// The Setting dialog (behind the licence check) on a settings file of the given content,
+        /// on the windows' thread.
         /// </summary>
         static Setting OpenSetting(string cfg, out TreeView tree)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(Setting.CFG_OA3TOOL.Replace('\\', '/')));
             File.WriteAllText(Setting.CFG_OA3TOOL, cfg);
-            Setting setting = new Setting();
+            Setting setting = (Setting)JobTests.Window.Invoke(new Func<Setting>(() =>
+            {
+                Setting window = new Setting();
+                IntPtr handle = window.Handle;
+                return window;
+            }));
             tree = (TreeView)setting.Controls.Find("tvItems", true)[0];
             Call(setting, "BandtvItemsData", false);
             return setting;
@@ -92,11 +98,10 @@ namespace DPKTool.Tests
         public void SettingDelete_RemovesTheChosenEntryOnly()
         {
             TreeView tree;
-            using (Setting setting = OpenSetting("<OA3><ServerBased><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>", out tree))
-            {
-                tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb");
-                Call(setting, "cmsItemDelete_Click", null, EventArgs.Empty);
-            }
+            Setting setting = OpenSetting("<OA3><ServerBased><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>", out tree);
+            setting.Invoke(new Action(() => tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb")));
+            Call(setting, "cmsItemDelete_Click", null, EventArgs.Empty);
+            setting.Invoke(new Action(setting.Dispose));
             string cfg = File.ReadAllText(Setting.CFG_OA3TOOL);
             Assert.Contains("<CloudConfigurationID>cc</CloudConfigurationID>", cfg);
             Assert.DoesNotContain("BusinessID", cfg);
@@ -106,21 +111,20 @@ namespace DPKTool.Tests
         public void Setting_DescribesAndModifiesTheChosenEntry()
         {
             TreeView tree;
-            using (Setting setting = OpenSetting("<OA3><ServerBased><KeyProviderServerLocation><IPAddress>x.x.x.x</IPAddress></KeyProviderServerLocation></ServerBased></OA3>", out tree))
-            {
-                tree.SelectedNode = tree.Nodes[0].Nodes[0];
-                Assert.Equal(Main.LocRM.GetString("cfgRM_IPAddress"), setting.Controls.Find("rbReadMe", true)[0].Text);
-                Call(setting, "cmsItemModify_Click", null, EventArgs.Empty);
-                setting.Controls.Find("tbValue", true)[0].Text = "127.0.0.1";
-                Call(setting, "btnModify_Click", null, EventArgs.Empty);
-                Assert.Equal("IPAddress = 127.0.0.1", tree.Nodes[0].Nodes[0].Text);
-            }
+            Setting setting = OpenSetting("<OA3><ServerBased><KeyProviderServerLocation><IPAddress>x.x.x.x</IPAddress></KeyProviderServerLocation></ServerBased></OA3>", out tree);
+            setting.Invoke(new Action(() => tree.SelectedNode = tree.Nodes[0].Nodes[0]));
+            Assert.Equal(Main.LocRM.GetString("cfgRM_IPAddress"), setting.Controls.Find("rbReadMe", true)[0].Text);
+            Call(setting, "cmsItemModify_Click", null, EventArgs.Empty);
+            setting.Invoke(new Action(() => setting.Controls.Find("tbValue", true)[0].Text = "127.0.0.1"));
+            Call(setting, "btnModify_Click", null, EventArgs.Empty);
+            Assert.Equal("IPAddress = 127.0.0.1", tree.Nodes[0].Nodes[0].Text);
+            setting.Invoke(new Action(setting.Dispose));
             Assert.Equal("127.0.0.1", Utils.ReadXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.IPAddress));
         }
 
         static void Call(Setting setting, string method, params object[] args)
         {
-            typeof(Setting).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, args);
+            setting.Invoke(new Action(() => typeof(Setting).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(setting, args)));
         }
     }
 }

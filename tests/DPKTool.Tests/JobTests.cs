@@ -20,7 +20,31 @@ namespace DPKTool.Tests
     public class JobTests : IDisposable
     {
         string firmware;
-        readonly Main main;
+        Main main;
+
+        /// <summary>
+        /// A control on the thread that runs the windows' message loop. Mono's X11 driver hangs
+        /// when a window scrolls on another thread while this one reads the display's events.
+        /// </summary>
+        internal static readonly Control Window = StartWindowThread();
+
+        static Control StartWindowThread()
+        {
+            Control control = null;
+            ManualResetEvent ready = new ManualResetEvent(false);
+            Thread thread = new Thread(() =>
+            {
+                control = new Control();
+                IntPtr handle = control.Handle;
+                ready.Set();
+                Application.Run();
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            ready.WaitOne();
+            return control;
+        }
 
         static JobTests()
         {
@@ -45,14 +69,24 @@ namespace DPKTool.Tests
                     Directory.Delete(dir, true);
             }
             File.Delete(Main.LOG_FILE);
-            main = new Main("en-US");
+            // As Program.Main does: the window lives on one thread that runs its message loop, and
+            // the job threads hand their log lines over to it.
+            main = (Main)Window.Invoke(new Func<Main>(() =>
+            {
+                Main window = new Main("en-US");
+                IntPtr handle = window.Handle;
+                return window;
+            }));
             // No report marker left by an earlier test.
             Utils.DeleteFile((string)typeof(Main).GetField("REPORT_LOG_FILE", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         }
 
         public void Dispose()
         {
-            main.Dispose();
+            // A message box that the job opened over the window may still be closing.
+            for (int i = 0; i < 50 && main.OwnedForms.Length > 0; i++)
+                Thread.Sleep(100);
+            main.Invoke(new Action(main.Dispose));
         }
 
         void NewFirmware(string key, string keyId)
@@ -75,9 +109,12 @@ namespace DPKTool.Tests
             return File.Exists(path) ? File.ReadAllText(path).Trim() : string.Empty;
         }
 
+        /// <summary>
+        /// Runs Main's method on the window's thread, as its events run.
+        /// </summary>
         object Call(string method, params object[] args)
         {
-            return typeof(Main).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, args);
+            return main.Invoke(new Func<object>(() => typeof(Main).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(main, args)));
         }
 
         /// <summary>
@@ -99,6 +136,15 @@ namespace DPKTool.Tests
 
         internal static void Click(string caption)
         {
+            Button button = Find(caption);
+            button.Invoke(new Action(button.PerformClick));
+        }
+
+        /// <summary>
+        /// Waits for a shown button captioned caption in an open form.
+        /// </summary>
+        static Button Find(string caption)
+        {
             Button button = null;
             for (int i = 0; i < 300 && button == null; i++)
             {
@@ -106,7 +152,7 @@ namespace DPKTool.Tests
                 button = Application.OpenForms.Cast<Form>().ToList().SelectMany(Buttons).FirstOrDefault(b => b.Text == caption && b.Visible);
             }
             Assert.NotNull(button);
-            button.Invoke(new Action(button.PerformClick));
+            return button;
         }
 
         static IEnumerable<Button> Buttons(Control parent)
@@ -206,7 +252,8 @@ namespace DPKTool.Tests
         {
             NewFirmware("BCDFG-HJKMP-QRTVW-XY234-67899", "3399999999999");
             Utils.WriteXmlNode(Setting.CFG_OA3TOOL, Setting.OA3NodePath.ShowDPKDetail, "1");
-            Call("Form1_Load", null, EventArgs.Empty);
+            // As Application.Run does: showing the window loads it.
+            main.Invoke(new Action(main.Show));
             Assert.Equal("MDOS | OA3Tool version: 10.0.19041.1", Control("gbOperation").Text);
             Assert.Equal("KeyID:3399999999999", Control("lbKeyID").Text);
             Assert.Equal("Key:BCDFG-HJKMP-QRTVW-XY234-67899", Control("lbKey").Text);
@@ -220,17 +267,27 @@ namespace DPKTool.Tests
             string record = Path.Combine(Environment.GetEnvironmentVariable("DPK_STATE"), "localtime");
             File.Delete(record);
             System.Threading.Tasks.Task dialog = System.Threading.Tasks.Task.Run(() => Call("lbTime_DoubleClick", null, EventArgs.Empty));
-            Click("Save");
+            Button save = Find("Save");
+            DateTimePicker picker = (DateTimePicker)save.FindForm().Controls.Find("dateTimePicker1", true)[0];
+            // The dialog opens at the current time, and a time today can be picked.
+            Assert.Equal(DateTime.Today, ((DateTime)picker.Invoke(new Func<DateTime>(() => picker.Value))).Date);
+            picker.Invoke(new Action(() => picker.Value = DateTime.Today.AddHours(10).AddMinutes(30)));
+            save.Invoke(new Action(save.PerformClick));
             Assert.True(dialog.Wait(10000));
-            Assert.True(File.Exists(record));
+            Assert.Equal(DateTime.Today.ToString("yyyy-MM-dd") + " 10:30:00.000", File.ReadAllText(record).Trim());
             Assert.Contains("The New Date&Time:", Log());
         }
 
         [Fact]
         public void Setting_WithoutTheAuthorizationShowsTheUserIDInstead()
         {
+            Call("ShowDpkOrSnInfo", null, null, null);
             System.Threading.Tasks.Task dialog = System.Threading.Tasks.Task.Run(() => Call("btnSetting_Click", null, EventArgs.Empty));
-            Click("Close");
+            Button close = Find("Close");
+            Form shown = close.FindForm();
+            Assert.IsType<UserID>(shown);
+            Assert.Equal("SN0001", shown.Invoke(new Func<string>(() => shown.Controls.Find("tbUserID", true)[0].Text)));
+            close.Invoke(new Action(close.PerformClick));
             Assert.True(dialog.Wait(10000));
             Assert.False(File.Exists(Main.QUADAREL));
             Assert.Empty(Application.OpenForms.OfType<Setting>());
