@@ -58,6 +58,7 @@ namespace RentaTo
                 if (p != null) p.Close();
             }
             outputResaultLog = log;
+            outputLog = log;
             return success;
         }
         /// <summary>
@@ -91,6 +92,7 @@ namespace RentaTo
                 Console.WriteLine("ExtAppStr:" + ex.Message);
                 if (p != null) p.Close();
             }
+            outputLog = log;
             return log;
         }
 

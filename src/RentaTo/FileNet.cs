@@ -219,9 +219,7 @@ namespace RentaTo
                     {
                         if (!string.IsNullOrEmpty(excludeFileName))
                         {
-                            string excludeFile = string.Empty;
-                            if (str.Contains("\\"))
-                                excludeFile = str.Substring(str.LastIndexOf("\\") + 1);
+                            string excludeFile = Path.GetFileName(str);
                             if (excludeFile.ToLower().Equals(excludeFileName.ToLower()))
                             {
                                 continue;

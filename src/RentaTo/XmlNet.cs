@@ -366,9 +366,9 @@ namespace RentaTo
                 {
                     if (arg.ToLower().Contains(excludeArgs[i]))
                         arg = arg.Replace(excludeArgs[i], "");
-                    if (arg.ToLower().Contains("aon"))
-                        arg = arg.Replace("/aon", "/aof");
                 }
+                if (arg.ToLower().Contains("aon"))
+                    arg = arg.Replace("/aon", "/aof");
 
                 doc.Load(xmlDocPath);
                 XmlNamespaceManager xmlnsManager1 = new XmlNamespaceManager(doc.NameTable);

@@ -91,6 +91,7 @@ namespace DPKTool.Tests
             string log;
             Assert.True(ExeNet.ExtApp("/bin/sh", out log, "-c", "\"echo done; exec >&-; sleep 0.5; exit 0\""));
             Assert.Equal("done\n", log);
+            Assert.Equal("done\n", ExeNet.ExeShowLog);
             Assert.False(ExeNet.ExtApp("/bin/sh", out log, "-c", "\"exit 3\""));
         }
 
