@@ -8,19 +8,19 @@ using ZXing.QrCode;
 
 namespace QrCodeEncoder
 {
-    public enum ErrorCorrectionLevel { L, M, Q, H }
+    public enum ErrorCorrectionLevel { M }
 }
 
 namespace QrCodeEncoder.Windows.Render
 {
-    public enum QuietZoneModules { Zero = 0, Two = 2, Four = 4 }
+    public enum QuietZoneModules { Zero = 0 }
 }
 
 namespace QrCodeEncoder.Windows.Forms
 {
     public class QrCodeGraphicControl : Control
     {
-        public ErrorCorrectionLevel ErrorCorrectLevel { get; set; } = ErrorCorrectionLevel.M;
+        public ErrorCorrectionLevel ErrorCorrectLevel { get; set; }
 
         public Render.QuietZoneModules QuietZoneModule { get; set; }
 
@@ -44,7 +44,7 @@ namespace QrCodeEncoder.Windows.Forms
                     Width = side,
                     Height = side,
                     Margin = (int)QuietZoneModule,
-                    ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.forBits(new[] { 1, 0, 3, 2 }[(int)ErrorCorrectLevel])
+                    ErrorCorrection = ZXing.QrCode.Internal.ErrorCorrectionLevel.M
                 }
             };
             using (Bitmap bitmap = writer.Write(Text))

@@ -4,7 +4,6 @@
 // with its Win32_DiskPartition BootPartition (the partition that holds /);
 // WmiMonitorBasicDisplayParams MaxHorizontalImageSize, MaxVerticalImageSize: the X display's size.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -105,7 +104,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable, IDisposable
+    public class ManagementObjectCollection
     {
         List<ManagementObject> objects;
 
@@ -114,22 +113,13 @@ namespace System.Management
             this.objects = objects;
         }
 
-
         public ManagementObjectEnumerator GetEnumerator()
         {
             return new ManagementObjectEnumerator(objects);
         }
 
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
-        }
-
-        public void Dispose()
-        {
-        }
-
-        public class ManagementObjectEnumerator : IEnumerator, IDisposable
+        // Disposed at the end of each foreach, as the framework's enumerator is.
+        public class ManagementObjectEnumerator : IDisposable
         {
             List<ManagementObject> objects;
             int index = -1;
@@ -144,19 +134,9 @@ namespace System.Management
                 get { return objects[index]; }
             }
 
-            object IEnumerator.Current
-            {
-                get { return Current; }
-            }
-
             public bool MoveNext()
             {
                 return ++index < objects.Count;
-            }
-
-            public void Reset()
-            {
-                index = -1;
             }
 
             public void Dispose()

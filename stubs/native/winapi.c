@@ -15,7 +15,6 @@
 #include <string.h>
 #include <strings.h>
 #include <ctype.h>
-#include <errno.h>
 #include <dirent.h>
 #include <ifaddrs.h>
 #include <net/if.h>
@@ -143,20 +142,14 @@ int SetLocalTime(const SYSTEMTIME *t)
     static const int days[] = { 31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31 };
     char path[4096];
     if (!t || t->wYear < 1601 || t->wYear > 30827 || t->wMonth < 1 || t->wMonth > 12 || t->wDay < 1
-        || t->wHour > 23 || t->wMinute > 59 || t->wSecond > 59 || t->wMilliseconds > 999) {
-        errno = 87; /* ERROR_INVALID_PARAMETER */
+        || t->wHour > 23 || t->wMinute > 59 || t->wSecond > 59 || t->wMilliseconds > 999)
         return 0;
-    }
     int leap = (t->wYear % 4 == 0 && t->wYear % 100 != 0) || t->wYear % 400 == 0;
-    if (t->wDay > days[t->wMonth - 1] + (t->wMonth == 2 && leap)) {
-        errno = 87;
+    if (t->wDay > days[t->wMonth - 1] + (t->wMonth == 2 && leap))
         return 0;
-    }
     FILE *f = fopen(state_path("localtime", path, sizeof path), "w");
-    if (!f) {
-        errno = 5; /* ERROR_ACCESS_DENIED */
+    if (!f)
         return 0;
-    }
     fprintf(f, "%04u-%02u-%02u %02u:%02u:%02u.%03u\n", t->wYear, t->wMonth, t->wDay, t->wHour,
             t->wMinute, t->wSecond, t->wMilliseconds);
     fclose(f);
@@ -307,7 +300,6 @@ long GetPrivateProfileString(const WCHAR *wsection, const WCHAR *wkey, const WCH
             de--;
         n = put_result(ret, size, ds, de - ds, 0);
     }
-    errno = buf ? 0 : 2; /* ERROR_FILE_NOT_FOUND */
     free(section), free(key), free(def), free(file), free(buf), free(list);
     return n;
 }
@@ -377,7 +369,6 @@ long WritePrivateProfileString(const WCHAR *wsection, const WCHAR *wkey, const W
         ok = fclose(f) == 0;
     }
 out:
-    errno = ok ? 0 : 5;
     free(section), free(key), free(val), free(file), free(buf), free(insert);
     return ok;
 }
