@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -6,10 +7,16 @@ namespace DPKTool
 {
     /// <summary>
     /// A message box whose buttons carry the caller's own texts. The buttons are those of
-    /// MessageBoxButtons, in MessageBox order, and the clicked one's DialogResult is returned.
+    /// MessageBoxButtons (OKCancel or YesNoCancel), in MessageBox order, and the clicked one's
+    /// DialogResult is returned.
     /// </summary>
     public class MsgBoxEx : Form
     {
+        private PictureBox pbIcon;
+        private Label lbText;
+        private Button[] buttons;
+        private IContainer components = null;
+
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, string[] buttonTexts)
         {
             return Show(text, caption, buttons, icon, MessageBoxDefaultButton.Button1, buttonTexts);
@@ -17,97 +24,83 @@ namespace DPKTool
 
         public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, string[] buttonTexts)
         {
-            using (MsgBoxEx box = new MsgBoxEx(text, caption, ButtonResults(buttons), icon, defaultButton, buttonTexts))
+            using (MsgBoxEx box = new MsgBoxEx(buttons == MessageBoxButtons.YesNoCancel ? new DialogResult[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel } : new DialogResult[] { DialogResult.OK, DialogResult.Cancel }))
             {
+                box.Text = caption;
+                box.lbText.Text = text;
+                box.pbIcon.Image = (icon == MessageBoxIcon.Hand ? SystemIcons.Error : icon == MessageBoxIcon.Exclamation ? SystemIcons.Warning : SystemIcons.Information).ToBitmap();
+                for (int i = 0; i < box.buttons.Length; i++)
+                {
+                    box.buttons[i].Text = buttonTexts[i];
+                }
+                // Button1 is the first, Button2 the second, Button3 the third.
+                box.AcceptButton = box.buttons[(int)defaultButton >> 8];
+                box.ActiveControl = box.buttons[(int)defaultButton >> 8];
                 return box.ShowDialog();
             }
         }
 
-        private static DialogResult[] ButtonResults(MessageBoxButtons buttons)
+        private MsgBoxEx(DialogResult[] results)
         {
-            switch (buttons)
-            {
-                case MessageBoxButtons.OKCancel:
-                    return new DialogResult[] { DialogResult.OK, DialogResult.Cancel };
-                case MessageBoxButtons.AbortRetryIgnore:
-                    return new DialogResult[] { DialogResult.Abort, DialogResult.Retry, DialogResult.Ignore };
-                case MessageBoxButtons.YesNoCancel:
-                    return new DialogResult[] { DialogResult.Yes, DialogResult.No, DialogResult.Cancel };
-                case MessageBoxButtons.YesNo:
-                    return new DialogResult[] { DialogResult.Yes, DialogResult.No };
-                case MessageBoxButtons.RetryCancel:
-                    return new DialogResult[] { DialogResult.Retry, DialogResult.Cancel };
-                default:
-                    return new DialogResult[] { DialogResult.OK };
-            }
+            InitializeComponent(results);
         }
 
-        private MsgBoxEx(string text, string caption, DialogResult[] results, MessageBoxIcon icon, MessageBoxDefaultButton defaultButton, string[] buttonTexts)
+        protected override void Dispose(bool disposing)
         {
-            this.Text = caption;
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent(DialogResult[] results)
+        {
+            this.pbIcon = new PictureBox();
+            this.lbText = new Label();
+            this.buttons = new Button[results.Length];
+            this.SuspendLayout();
+            // 
+            // pbIcon
+            // 
+            this.pbIcon.Location = new Point(20, 20);
+            this.pbIcon.Name = "pbIcon";
+            this.pbIcon.Size = new Size(32, 32);
+            // 
+            // lbText
+            // 
+            this.lbText.Location = new Point(64, 20);
+            this.lbText.Name = "lbText";
+            this.lbText.Size = new Size(316, 64);
+            // 
+            // buttons, right-aligned in MessageBox order
+            // 
+            for (int i = 0; i < results.Length; i++)
+            {
+                this.buttons[i] = new Button();
+                this.buttons[i].DialogResult = results[i];
+                this.buttons[i].Location = new Point(388 - (results.Length - i) * 81, 100);
+                this.buttons[i].Size = new Size(75, 25);
+                this.buttons[i].TabIndex = i;
+                this.buttons[i].UseVisualStyleBackColor = true;
+                this.Controls.Add(this.buttons[i]);
+            }
+            // 
+            // MsgBoxEx
+            // 
+            this.AutoScaleDimensions = new SizeF(6F, 12F);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.ClientSize = new Size(400, 137);
+            this.Controls.Add(this.lbText);
+            this.Controls.Add(this.pbIcon);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
+            this.Name = "MsgBoxEx";
             this.ShowInTaskbar = false;
-            this.TopMost = true;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.AutoSize = true;
-            this.AutoSizeMode = AutoSizeMode.GrowAndShrink;
-
-            TableLayoutPanel tlpMain = new TableLayoutPanel() { AutoSize = true, ColumnCount = 2, Padding = new Padding(10) };
-            PictureBox pbIcon = new PictureBox() { Size = new Size(32, 32), Image = IconOf(icon) };
-            Label lbText = new Label() { Text = text, AutoSize = true, MaximumSize = new Size(420, 0), Margin = new Padding(10, 8, 3, 10) };
-            FlowLayoutPanel flpButtons = new FlowLayoutPanel() { AutoSize = true, Anchor = AnchorStyles.Right, WrapContents = false };
-            tlpMain.Controls.Add(pbIcon, 0, 0);
-            tlpMain.Controls.Add(lbText, 1, 0);
-            tlpMain.Controls.Add(flpButtons, 0, 1);
-            tlpMain.SetColumnSpan(flpButtons, 2);
-            this.Controls.Add(tlpMain);
-
-            for (int i = 0; i < results.Length; i++)
-            {
-                Button button = new Button()
-                {
-                    Text = (buttonTexts != null && i < buttonTexts.Length) ? buttonTexts[i] : results[i].ToString(),
-                    DialogResult = results[i],
-                    AutoSize = true,
-                    MinimumSize = new Size(75, 25)
-                };
-                flpButtons.Controls.Add(button);
-                // Button1 is the first, Button2 the second, Button3 the third.
-                if (i == ((int)defaultButton >> 8))
-                    this.AcceptButton = button;
-            }
-            if (this.AcceptButton == null)
-                this.AcceptButton = (IButtonControl)flpButtons.Controls[0];
-            this.ActiveControl = (Control)this.AcceptButton;
-        }
-
-        /// <summary>
-        /// Closing the window without a button answers Cancel.
-        /// </summary>
-        protected override void OnFormClosing(FormClosingEventArgs e)
-        {
-            if (this.DialogResult == DialogResult.None)
-                this.DialogResult = DialogResult.Cancel;
-            base.OnFormClosing(e);
-        }
-
-        private static Image IconOf(MessageBoxIcon icon)
-        {
-            switch (icon)
-            {
-                case MessageBoxIcon.Hand:
-                    return SystemIcons.Error.ToBitmap();
-                case MessageBoxIcon.Exclamation:
-                    return SystemIcons.Warning.ToBitmap();
-                case MessageBoxIcon.Question:
-                    return SystemIcons.Question.ToBitmap();
-                case MessageBoxIcon.Asterisk:
-                    return SystemIcons.Information.ToBitmap();
-                default:
-                    return null;
-            }
+            this.TopMost = true;
+            this.ResumeLayout(false);
         }
     }
 }
