@@ -34,8 +34,9 @@ namespace DPKTool
                     box.buttons[i].Text = buttonTexts[i];
                 }
                 // Button1 is the first, Button2 the second, Button3 the third.
-                box.AcceptButton = box.buttons[(int)defaultButton >> 8];
-                box.ActiveControl = box.buttons[(int)defaultButton >> 8];
+                Button accept = box.buttons[(int)defaultButton >> 8];
+                box.AcceptButton = accept;
+                box.ActiveControl = accept;
                 return box.ShowDialog();
             }
         }
