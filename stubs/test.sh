@@ -6,4 +6,5 @@ cd "$(dirname "$0")/.."
 . stubs/env.sh
 dotnet build tests/DPKTool.Tests -nologo -v q
 dpk_prepare_folder tests/DPKTool.Tests/bin/Debug/net48
-dotnet test tests/DPKTool.Tests --no-build
+# A test host that hangs (a job thread that died, say) ends the run as failed, naming the test.
+dotnet test tests/DPKTool.Tests --no-build --blame-hang-timeout 5m --blame-hang-dump-type none

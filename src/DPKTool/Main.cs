@@ -259,23 +259,23 @@ namespace DPKTool
 				{
 					this.ShowLog("", string.Concat("Key ID:", Main.BIOSDPKID));
 					this.ShowLog(Main.LocRM.GetString("Form1_Load_str01"), "It's OK,Done");
-					if (MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str01"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, new string[] { "EraseDPK", "Cancel" }) == System.Windows.Forms.DialogResult.OK)
+					if (this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str01"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, new string[] { "EraseDPK", "Cancel" })) == System.Windows.Forms.DialogResult.OK)
 					{
 						this.ShowLog(Main.LocRM.GetString("String_ChangeDPK"), "I want to erase DPK...");
-						if (MessageBox.Show(this, Main.LocRM.GetString("String_ConfirmEraseDPK"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Cancel)
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("String_ConfirmEraseDPK"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation)) == System.Windows.Forms.DialogResult.Cancel)
 						{
 							this.ShowLog("Cancel", "Cancel");
-							this.btnOffline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOffline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
 						bool flag = this.OperateDPK(null);
 						if (!flag)
 						{
-							this.btnOffline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOffline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							this.ShowLog(Main.LocRM.GetString("Form1_Load_str10"), "Fail to erase DPK,try again after reboot!");
-							if (MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str10"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Yes)
+							if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str10"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Yes)
 							{
 								this.SysReboot();
 							}
@@ -307,15 +307,15 @@ namespace DPKTool
 					List<string> strs = Utils.MapFiles(Main.OFFLINE_DPK_PATH, ".xml", false);
 					if (strs.Count < 1)
 					{
-						this.rbLog.Text = "";
-						this.rbLog.SelectionColor = Color.Red;
+						this.OnWindow(() => this.rbLog.Text = "");
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 						this.ShowLog(string.Concat("No xml file in:", Main.OFFLINE_DPK_PATH), string.Concat("No xml file in:", Main.OFFLINE_DPK_PATH));
-						this.rbLog.SelectionColor = Color.Black;
-						this.btnOffline.Enabled = true;
-						this.btnExit.Enabled = true;
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
+						this.OnWindow(() => this.btnOffline.Enabled = true);
+						this.OnWindow(() => this.btnExit.Enabled = true);
 						return;
 					}
-					this.rbLog.Text = "";
+					this.OnWindow(() => this.rbLog.Text = "");
 					this.ShowLog(string.Concat("Found xml count:", strs.Count.ToString()), string.Concat("Found offline dpk count:", strs.Count.ToString()));
 					// Only the first XML found is used. After a successful report ReportCBR
 					// deletes it, so the next run takes the next file.
@@ -329,30 +329,30 @@ namespace DPKTool
 					// goes on.
 					if (!flag1 && !flag2)
 					{
-						this.rbLog.Text = "";
-						this.rbLog.SelectionColor = Color.Red;
+						this.OnWindow(() => this.rbLog.Text = "");
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 						this.ShowLog(string.Concat("Fail to update:", Main.CFG_OFFLINE), string.Concat("Fail to update:", Main.CFG_OFFLINE));
-						this.rbLog.SelectionColor = Color.Black;
-						this.btnOffline.Enabled = true;
-						this.btnExit.Enabled = true;
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
+						this.OnWindow(() => this.btnOffline.Enabled = true);
+						this.OnWindow(() => this.btnExit.Enabled = true);
 						return;
 					}
 					if (this.StartProcess(Main.OA3TOOL, true, new object[] { "/assemble", string.Format("/ConfigFile=\"{0}\"", Main.CFG_OFFLINE) }) != 0)
 					{
-						this.rbLog.SelectionColor = Color.Red;
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 						this.ShowLog("Fail to create OA3.bin file", "Fail to create OA3.bin file");
-						this.rbLog.SelectionColor = Color.Black;
-						this.btnOffline.Enabled = true;
-						this.btnExit.Enabled = true;
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
+						this.OnWindow(() => this.btnOffline.Enabled = true);
+						this.OnWindow(() => this.btnExit.Enabled = true);
 						return;
 					}
 					bool flag3 = this.OperateDPK(Main.OFFLINE_DPK_BIN_FILE);
 					if (!flag3)
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str16"), "Fail to inject DPK,please reboot it");
-						this.btnOffline.Enabled = true;
-						this.btnExit.Enabled = true;
-						if (MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str16"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Yes)
+						this.OnWindow(() => this.btnOffline.Enabled = true);
+						this.OnWindow(() => this.btnExit.Enabled = true);
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str16"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Yes)
 						{
 							this.SysReboot();
 						}
@@ -365,8 +365,8 @@ namespace DPKTool
 						this.ReportCBR(Main.CFG_OFFLINE);
 					}
 				}
-				this.btnOffline.Enabled = true;
-				this.btnExit.Enabled = true;
+				this.OnWindow(() => this.btnOffline.Enabled = true);
+				this.OnWindow(() => this.btnExit.Enabled = true);
 			});
 			thread.IsBackground = true;
 			thread.Start();
@@ -434,8 +434,8 @@ namespace DPKTool
 				{
 					if (!this.CheckNetwork())
 					{
-						this.btnOnline.Enabled = true;
-						this.btnExit.Enabled = true;
+						this.OnWindow(() => this.btnOnline.Enabled = true);
+						this.OnWindow(() => this.btnExit.Enabled = true);
 						return;
 					}
 					if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/SyncServerTime", null).Equals("1"))
@@ -451,7 +451,7 @@ namespace DPKTool
 						this.ShowLog(" ", string.Concat("Key ID:", Main.BIOSDPKID));
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str01"), "It's OK,Done");
 						// Two-button dialog: OK means erase.
-						str1 = MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str01"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, new string[] { "EraseDPK", "Cancel" });
+						str1 = this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str01"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, new string[] { "EraseDPK", "Cancel" }));
 					}
 					else
 					{
@@ -459,7 +459,7 @@ namespace DPKTool
 						this.ShowLog(" ", string.Concat("Key ID:", Main.BIOSDPKID));
 						// Three-button dialog: Yes maps to ReportCBR, No to EraseDPK, and Cancel
 						// to Cancel.
-						str1 = MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str07"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new string[] { "ReportCBR", "EraseDPK", "Cancel" });
+						str1 = this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str07"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new string[] { "ReportCBR", "EraseDPK", "Cancel" }));
 					}
 					if (str1 == System.Windows.Forms.DialogResult.Yes)
 					{
@@ -470,20 +470,20 @@ namespace DPKTool
 					if (str1 == System.Windows.Forms.DialogResult.OK || str1 == System.Windows.Forms.DialogResult.No)
 					{
 						this.ShowLog(Main.LocRM.GetString("String_ChangeDPK"), "I want to erase DPK...");
-						if (MessageBox.Show(this, Main.LocRM.GetString("String_ConfirmEraseDPK"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.Cancel)
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("String_ConfirmEraseDPK"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation)) == System.Windows.Forms.DialogResult.Cancel)
 						{
 							this.ShowLog("Cancel", "Cancel");
-							this.btnOnline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOnline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
 						bool flag = this.OperateDPK(null);
 						if (!flag)
 						{
-							this.btnOnline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOnline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							this.ShowLog(Main.LocRM.GetString("Form1_Load_str10"), "Fail to erase DPK,try again after reboot!");
-							if (MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str10"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Yes)
+							if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str10"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Yes)
 							{
 								this.SysReboot();
 							}
@@ -508,11 +508,11 @@ namespace DPKTool
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str12"), "Check <OA3.bin>");
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str13"), "Exist <OA3.bin> in this directory ");
-						if (MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str14"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) == System.Windows.Forms.DialogResult.No)
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str14"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation)) == System.Windows.Forms.DialogResult.No)
 						{
 							this.ShowLog("Cancel", "Cancel ");
-							this.btnOnline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOnline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str15"), "Try to inject DPK... ");
@@ -521,19 +521,19 @@ namespace DPKTool
 					{
 						string str = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/ServerBased/Parameters/Parameter", "value");
 						this.ShowLog(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), str, Main.LocRM.GetString("Form1_Load_str18")), string.Concat("DPK type:", str, ",Confirm to download DPK ?"));
-						if (MsgBoxEx.Show(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), str, "\r\n\n", Main.LocRM.GetString("Form1_Load_str18")), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, new string[] { "Download", "Cancel" }) == System.Windows.Forms.DialogResult.Cancel)
+						if (this.OnWindow(() => MsgBoxEx.Show(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), str, "\r\n\n", Main.LocRM.GetString("Form1_Load_str18")), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, new string[] { "Download", "Cancel" })) == System.Windows.Forms.DialogResult.Cancel)
 						{
 							this.ShowLog(Main.LocRM.GetString("Form1_Load_str19"), "Cancel download");
-							this.btnOnline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOnline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
 						if (!this.DownloadDPK())
 						{
-							this.rbLog.SelectionColor = Color.Red;
+							this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 							this.ShowLog(Main.LocRM.GetString("Form1_Load_str22"), "Fail to download DPK !");
-							this.btnOnline.Enabled = true;
-							this.btnExit.Enabled = true;
+							this.OnWindow(() => this.btnOnline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str20"), "Download DPK success");
@@ -542,11 +542,11 @@ namespace DPKTool
 						if (!File.Exists(Main.DPK_BIN_FILE))
 						{
 							this.ShowLog(Main.LocRM.GetString("Form1_Load_str21"), "Not exist OA3.bin file !");
-							this.btnOnline.Enabled = true;
-							this.btnExit.Enabled = true;
-							if (MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str21"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Hand, new string[] { Main.LocRM.GetString("btnExit"), "Cancel" }) == System.Windows.Forms.DialogResult.OK)
+							this.OnWindow(() => this.btnOnline.Enabled = true);
+							this.OnWindow(() => this.btnExit.Enabled = true);
+							if (this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str21"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Hand, new string[] { Main.LocRM.GetString("btnExit"), "Cancel" })) == System.Windows.Forms.DialogResult.OK)
 							{
-								Application.Exit();
+								this.OnWindow(() => Application.Exit());
 							}
 							return;
 						}
@@ -555,9 +555,9 @@ namespace DPKTool
 					if (!flag1)
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str16"), "Fail to inject DPK,please reboot it");
-						this.btnOnline.Enabled = true;
-						this.btnExit.Enabled = true;
-						if (MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str16"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Yes)
+						this.OnWindow(() => this.btnOnline.Enabled = true);
+						this.OnWindow(() => this.btnExit.Enabled = true);
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str16"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNo, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Yes)
 						{
 							this.SysReboot();
 						}
@@ -570,8 +570,8 @@ namespace DPKTool
 						this.ReportCBR(null);
 					}
 				}
-				this.btnOnline.Enabled = true;
-				this.btnExit.Enabled = true;
+				this.OnWindow(() => this.btnOnline.Enabled = true);
+				this.OnWindow(() => this.btnExit.Enabled = true);
 			}));
 			thread.IsBackground = true;
 			thread.Start();
@@ -617,6 +617,12 @@ namespace DPKTool
 
 		private void ShowDpkOrSnInfo(string reportKeyIDStr = null, string reportKeyStr = null, string newSN = null)
 		{
+			// ReportCBR calls it from the job threads: the codes are shown on the window's thread.
+			if (this.InvokeRequired)
+			{
+				this.Invoke(new Action<string, string, string>(this.ShowDpkOrSnInfo), new object[] { reportKeyIDStr, reportKeyStr, newSN });
+				return;
+			}
 			bool showSN = false;
 			bool showKey = false;
 			bool showKeyID = false;
@@ -879,15 +885,15 @@ namespace DPKTool
 				num = (long)process.ExitCode;
 				if (IsShowLog && num != (long)0)
 				{
-					this.rbLog.SelectionColor = Color.Red;
-					this.rbLog.AppendText(string.Concat("\r\n", str, "\r\n "));
+					this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
+					this.OnWindow(() => this.rbLog.AppendText(string.Concat("\r\n", str, "\r\n ")));
 					this.ShowLog("", str);
 				}
 			}
             catch (Exception exception1)
             {
                 Exception exception = exception1;
-                this.rbLog.SelectionColor = Color.Red;
+                this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
                 this.ShowLog(" ", string.Concat("Error run:", exefile, exception.Message));
             }
             finally
@@ -947,6 +953,33 @@ namespace DPKTool
 			}
 		}
 
+		/// <summary>
+		/// Runs a job thread's step that touches the window's controls on the window's thread, as
+		/// ShowLog does.
+		/// </summary>
+		private void OnWindow(Action step)
+		{
+			if (this.InvokeRequired)
+			{
+				this.Invoke(step);
+				return;
+			}
+			step();
+		}
+
+		/// <summary>
+		/// Runs a job thread's step on the window's thread and gives back its result: a dialog
+		/// shown there is owned by the window.
+		/// </summary>
+		private T OnWindow<T>(Func<T> step)
+		{
+			if (this.InvokeRequired)
+			{
+				return (T)this.Invoke(step);
+			}
+			return step();
+		}
+
 		private void rbLog_TextChanged(object sender, EventArgs e)
 		{
 			this.rbLog.SelectionStart = this.rbLog.TextLength;
@@ -1002,15 +1035,15 @@ namespace DPKTool
 
 		private bool CheckNetwork()
 		{
-			this.rbLog.Text = "";
+			this.OnWindow(() => this.rbLog.Text = "");
 			this.ShowLog(Main.LocRM.GetString("Form1_Load_str03"), "Check the network...");
 			// Loops until the machine is connected or the user cancels.
 			while (!this.IsConnected())
 			{
-				this.rbLog.SelectionColor = Color.Red;
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 				this.ShowLog(Main.LocRM.GetString("Form1_Load_str06"), "Disconnect,fix the network");
-				this.rbLog.SelectionColor = Color.Black;
-				if (MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str06"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Cancel)
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
+				if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Form1_Load_str06"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Cancel)
 				{
 					return false;
 				}
@@ -1037,11 +1070,11 @@ namespace DPKTool
 				this.ShowLog(string.Concat(Main.LocRM.GetString("IsValidIP_str0"), serverAddress), string.Concat("The server IP:", serverAddress));
 				return true;
 			}
-			this.rbLog.SelectionColor = Color.Red;
+			this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 			this.ShowLog(string.Concat(Main.LocRM.GetString("IsValidIP_str1"), serverAddress), string.Concat("The current server IP:", serverAddress));
-			this.rbLog.SelectionColor = Color.Red;
+			this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 			this.ShowLog(Main.LocRM.GetString("Form1_Load_str05"), "Server IP address is invalid, please reset in <OA3Tool.cfg>");
-			this.rbLog.SelectionColor = Color.Black;
+			this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
 			return false;
 		}
 
@@ -1211,7 +1244,7 @@ namespace DPKTool
 				string keyType = File.ReadAllText("C:\\Windows\\KeyType.txt");
 				if (!keyType.ToLower().Contains(partNumber.ToLower()))
 				{
-					this.rbLog.SelectionColor = Color.Red;
+					this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 					this.ShowLog(string.Format("{0}:{1}", Main.LocRM.GetString("hwDPKNumber"), partNumber), string.Concat("The valid value of <LicensablePartNumber> is:", partNumber));
 					return false;
 				}
@@ -1221,26 +1254,26 @@ namespace DPKTool
 				string deviceType = File.ReadAllText("C:\\Windows\\Type.txt");
 				if (!deviceType.ToLower().Contains(formFactor.ToLower()))
 				{
-					this.rbLog.SelectionColor = Color.Red;
+					this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 					this.ShowLog(string.Format("{0}:{1},{2}", Main.LocRM.GetString("hwDeviceForm"), formFactor, Main.LocRM.GetString("hwDPKNumber")), string.Concat("The valid value of <ZFRM_FACTOR_CL1> is:", formFactor));
 					return false;
 				}
 			}
 			if (cfgRamSize != ramSize)
 			{
-				this.rbLog.SelectionColor = Color.Red;
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 				this.ShowLog(string.Format("{0}:{1},{2}", Main.LocRM.GetString("hwRamSize"), ramSize, Main.LocRM.GetString("hwDPKNumber")), string.Concat("The valid value of <RAM_SIZE> is:", ramSize));
 				return false;
 			}
 			if (cfgDiskSize != diskSize)
 			{
-				this.rbLog.SelectionColor = Color.Red;
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 				this.ShowLog(string.Format("{0}:{1},{2}", Main.LocRM.GetString("hwDiskSize"), diskSize, Main.LocRM.GetString("hwDPKNumber")), string.Concat("The valid value of <DISK_SIZE> is:", diskSize));
 				return false;
 			}
 			if (cfgScreenSize != screenSize)
 			{
-				this.rbLog.SelectionColor = Color.Red;
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 				this.ShowLog(string.Format("{0}:{1},{2}", Main.LocRM.GetString("hwScreenSize"), screenSize, Main.LocRM.GetString("hwDPKNumber")), string.Concat("The valid value of <ZSCREEN_SIZE> is:", screenSize));
 				return false;
 			}
@@ -1719,16 +1752,16 @@ namespace DPKTool
 					while (this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1), string.Format("/LogTrace=\"{0}\"", Main.OA3_LOG_FILE) }) != 0)
 					{
 						this.ShowLog(Main.LocRM.GetString("Report_CBR_str6"), "Fail to report CBR");
-						if (MessageBox.Show(this, Main.LocRM.GetString("Report_CBR_str6"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Cancel)
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Report_CBR_str6"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Cancel)
 						{
 							return;
 						}
 					}
 					if (!File.Exists(string.Concat(Main.OFFLINE_CBR_PATH, "\\", Main.OFFLINE_TARGET_DPK_XML)))
 					{
-						this.rbLog.SelectionColor = Color.Red;
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 						this.ShowLog(string.Concat("Not found:", Main.OFFLINE_CBR_PATH, "\\", Main.OFFLINE_TARGET_DPK_XML), string.Concat("Not found:", Main.OFFLINE_CBR_PATH, "\\", Main.OFFLINE_TARGET_DPK_XML));
-						this.rbLog.SelectionColor = Color.Black;
+						this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
 						return;
 					}
 					Utils.DeleteFile(string.Concat(Main.OFFLINE_DPK_PATH, "\\", Main.OFFLINE_TARGET_DPK_XML));
@@ -1747,7 +1780,7 @@ namespace DPKTool
 						}
 						if (flag)
 						{
-							MessageBox.Show(Main.LocRM.GetString("Report_CBR_str5"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+							this.OnWindow(() => MessageBox.Show(Main.LocRM.GetString("Report_CBR_str5"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OK, MessageBoxIcon.Hand));
 							Utils.DeleteFile(Main.TEMP_BIOSKEY);
 							Utils.DeleteFile(Main.DPK_XML_FILE);
 							break;
@@ -1755,7 +1788,7 @@ namespace DPKTool
 						Utils.DeleteFile(Main.TEMP_BIOSKEY);
 						Utils.DeleteFile(Main.DPK_XML_FILE);
 						this.ShowLog(Main.LocRM.GetString("Report_CBR_str6"), "Fail to report CBR");
-						if (MessageBox.Show(this, Main.LocRM.GetString("Report_CBR_str6"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand) == System.Windows.Forms.DialogResult.Cancel)
+						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Report_CBR_str6"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Cancel)
 						{
 							return;
 						}
@@ -1805,7 +1838,7 @@ namespace DPKTool
 					{
 						StartPosition = FormStartPosition.CenterParent
 					};
-					injectSN.ShowDialog(this);
+					this.OnWindow(() => injectSN.ShowDialog(this));
 					if (Utils.NEW_INJECTED_SN.Length > 0)
 					{
 						this.ShowDpkOrSnInfo(str3, str2, Utils.NEW_INJECTED_SN);
@@ -1818,9 +1851,9 @@ namespace DPKTool
 			}
 			else
 			{
-				this.rbLog.SelectionColor = Color.Red;
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 				this.ShowLog(Main.LocRM.GetString("Report_CBR_str7"), "Fail to checkup CBR");
-				this.rbLog.SelectionColor = Color.Black;
+				this.OnWindow(() => this.rbLog.SelectionColor = Color.Black);
 			}
 		}
 

@@ -22,11 +22,12 @@ namespace DPKTool.Tests
         }
 
         /// <summary>
-        /// Runs show on its own thread, as the jobs do, and clicks the button captioned click.
+        /// Runs show on the windows' thread for a job thread, as the jobs do, and clicks the button
+        /// captioned click.
         /// </summary>
         static DialogResult Answer(Func<DialogResult> show, string click)
         {
-            Task<DialogResult> answer = Task.Run(show);
+            Task<DialogResult> answer = Task.Run(() => (DialogResult)JobTests.Window.Invoke(show));
             JobTests.Click(click);
             Assert.True(answer.Wait(5000));
             return answer.Result;

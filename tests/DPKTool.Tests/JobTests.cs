@@ -48,6 +48,8 @@ namespace DPKTool.Tests
 
         static JobTests()
         {
+            // As on Windows under a debugger: a job thread that touches the window fails.
+            System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
             // The program's folder paths end with a separator (its BaseDirectory does, as on
             // Windows); the test AppDomain's under Mono does not: add it and work out Main's and
             // Setting's paths again.
