@@ -325,9 +325,9 @@ namespace DPKTool
 					// ReportCBR later looks for that output file by this name.
 					bool flag1 = Utils.WriteXmlNode(Main.CFG_OFFLINE, "/OA3/FileBased/InputKeyXMLFile", string.Concat("Offline\\OfflineDPK\\", Main.OFFLINE_TARGET_DPK_XML), null);
 					bool flag2 = Utils.WriteXmlNode(Main.CFG_OFFLINE, "/OA3/OutputData/ReportedXMLFile", string.Concat("Offline\\OfflineCBR\\", Main.OFFLINE_TARGET_DPK_XML), null);
-					// The flow stops only when both config writes fail. If one write succeeds, it
-					// goes on.
-					if (!flag1 && !flag2)
+					// The flow stops when either config write fails, so the tool never assembles
+					// from another XML than the target.
+					if (!flag1 || !flag2)
 					{
 						this.OnWindow(() => this.rbLog.Text = "");
 						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
@@ -565,9 +565,10 @@ namespace DPKTool
 					else
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str17"), "DPK injected success !");
-						// The bin is removed once injected, so the same key is not injected twice.
-						Utils.DeleteFile(Main.DPK_BIN_FILE);
+						// The bin is removed after the report, which reads the key from it, so the
+						// same key is not injected twice.
 						this.ReportCBR(null);
+						Utils.DeleteFile(Main.DPK_BIN_FILE);
 					}
 				}
 				this.OnWindow(() => this.btnOnline.Enabled = true);
@@ -605,8 +606,9 @@ namespace DPKTool
 					setting.ShowDialog(this);
 				}
 			}
-			catch
+			catch (Exception exception)
 			{
+				MessageBox.Show(exception.Message);
 			}
 		}
 
@@ -837,9 +839,10 @@ namespace DPKTool
 			}
 			// A product key is 29 characters (5 groups of 5 with 4 hyphens), so the last 29
 			// characters of the dump are kept. Any other length gives an empty key.
+			str = str.TrimEnd(new char[0]);
 			if (29 < str.Length)
 			{
-				str = str.TrimEnd(new char[0]).Substring(str.Length - 29);
+				str = str.Substring(str.Length - 29);
 			}
 			if (str.Length != 29)
 			{
@@ -1001,11 +1004,11 @@ namespace DPKTool
 					this.ShowLog(string.Concat(Main.LocRM.GetString("String_syncTime02"), serverTime.ToString()), string.Concat("Servier time is:", serverTime.ToString()));
 					DateTime localTime = DateTime.Now;
 					this.ShowLog(string.Concat(Main.LocRM.GetString("String_syncTime06"), localTime.ToString()), string.Concat("Local time is:", localTime.ToString()));
-					// Times are compared through the sum of year, month, day, hour and minute, so
+					// Times are compared to the minute (year, month, day, hour and minute), so
 					// seconds never trigger a clock change.
-					int serverSum = serverTime.Year + serverTime.Month + serverTime.Day + serverTime.Hour + serverTime.Minute;
-					int localSum = localTime.Year + localTime.Month + localTime.Day + localTime.Hour + localTime.Minute;
-					if (serverSum != localSum)
+					string serverMinute = serverTime.ToString("yyyyMMddHHmm");
+					string localMinute = localTime.ToString("yyyyMMddHHmm");
+					if (serverMinute != localMinute)
 					{
 						SystemTime systemTime = default(SystemTime);
 						systemTime.vYear = (ushort)serverTime.Year;
@@ -1156,11 +1159,11 @@ namespace DPKTool
 				{
 					// Removable media are skipped. The disk holding the boot partition wins;
 					// otherwise the first fixed disk is used, and 0 if none is found.
-					if (disk["MediaType"].ToString().ToLower().Contains("removable"))
+					if (Convert.ToString(disk["MediaType"]).ToLower().Contains("removable"))
 					{
 						continue;
 					}
-					string size = disk["Size"].ToString();
+					string size = Convert.ToString(disk["Size"]);
 					if (string.IsNullOrEmpty(size))
 					{
 						continue;
@@ -1771,7 +1774,7 @@ namespace DPKTool
 				{
 					while (this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1), string.Format("/LogTrace=\"{0}\"", Main.OA3_LOG_FILE) }) != 0)
 					{
-						// One specific exit code shows a message and ends the retries. Other
+						// One specific exit code shows a message and ends the report. Other
 						// failures clean up the temporary XMLs and offer a retry.
 						bool flag = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals((long)(-1073741516)));
 						if (!flag)
@@ -1783,7 +1786,7 @@ namespace DPKTool
 							this.OnWindow(() => MessageBox.Show(Main.LocRM.GetString("Report_CBR_str5"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OK, MessageBoxIcon.Hand));
 							Utils.DeleteFile(Main.TEMP_BIOSKEY);
 							Utils.DeleteFile(Main.DPK_XML_FILE);
-							break;
+							return;
 						}
 						Utils.DeleteFile(Main.TEMP_BIOSKEY);
 						Utils.DeleteFile(Main.DPK_XML_FILE);
