@@ -275,11 +275,14 @@ namespace DPKTool
             if (e.Button != MouseButtons.Right)
                 return;
 
-            TreeNode node = tvItems.SelectedNode;
+            // A right click does not select: the clicked node is chosen, so the menu and its
+            // Modify and Delete act on it.
+            TreeNode node = tvItems.GetNodeAt(e.X, e.Y);
             // The root node stands for the file itself, so it gets no context menu.
             if (node == null || node.Parent == null) {
                 return;
             }
+            tvItems.SelectedNode = node;
             string tvItemText = node.Text;
             if (tvItemText.Contains("=")) tvItemText = tvItemText.Substring(0, tvItemText.IndexOf("="));    //如果是节点：值 ，去掉值
             if (string.IsNullOrEmpty(tvItemText))
@@ -390,7 +393,8 @@ namespace DPKTool
                 tvItems.Nodes.Clear();
                 BandtvItemsData(false);
             }
-            catch (Exception) {
+            catch (Exception ex) {
+                MessageBox.Show(ex.Message);
             }
         }
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -100,8 +101,12 @@ namespace DPKTool.Tests
         public void SettingDelete_RemovesTheChosenEntryOnly()
         {
             TreeView tree;
-            Setting setting = OpenSetting("<OA3><ServerBased><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>", out tree);
-            setting.Invoke(new Action(() => tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb")));
+            Setting setting = OpenSetting("<OA3><ServerBased><KeyProviderServerLocation><IPAddress>x.x.x.x</IPAddress></KeyProviderServerLocation><Parameters><CloudConfigurationID>cc</CloudConfigurationID><BusinessID>bb</BusinessID></Parameters></ServerBased></OA3>", out tree);
+            setting.Invoke(new Action(() => tree.SelectedNode = tree.Nodes[0].Nodes[0]));
+            // A right click on BusinessID, while IPAddress is selected, chooses it for the menu.
+            Rectangle bounds = (Rectangle)setting.Invoke(new Func<Rectangle>(() => tree.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "BusinessID = bb").Bounds));
+            Call(setting, "tvItems_MouseDown", tree, new MouseEventArgs(MouseButtons.Right, 1, bounds.X + 2, bounds.Y + 2, 0));
+            Assert.True(tree.SelectedNode.ContextMenuStrip.Items["cmsItemDelete"].Enabled);
             Call(setting, "cmsItemDelete_Click", null, EventArgs.Empty);
             setting.Invoke(new Action(setting.Dispose));
             string cfg = File.ReadAllText(Setting.CFG_OA3TOOL);
