@@ -405,9 +405,9 @@ namespace DPKTool
             TextWriter tw = null;
             try
             {
-                // The file is opened without append, so it holds only the latest message. The path
-                // is relative to the current working directory.
-                tw = new StreamWriter("Debug.txt");
+                // Each message is appended to the file. The path is relative to the current working
+                // directory.
+                tw = new StreamWriter("Debug.txt", true);
                 // Milliseconds are included so that closely spaced calls can be told apart.
                 string info = string.Format("{0} -> {1}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss.fff"), message);
                 tw.WriteLine(info);
