@@ -23,9 +23,9 @@ namespace RentaTo
         /// <remarks>string ReadNode("x.xml", "/x/xml", true, "attribute")</remarks>
         public static string ReadXmlNode(string xmlFile, string xmlNode, bool IsNamespace = false, string attributeName = null)
         {
-            // The namespace manager has no prefixes added, and the unprefixed select always runs
-            // first. If the node has any attribute, attributeName must name one, or the lookup
-            // fails and is logged, and an empty string is returned.
+            // With IsNamespace the document's default namespace is the prefix "ns", as in
+            // "/ns:unattend/ns:settings". If the node has any attribute, attributeName must name
+            // one, or the lookup fails and is logged, and an empty string is returned.
             string val = string.Empty;
             if (string.IsNullOrWhiteSpace(attributeName))
                 attributeName = "";
@@ -36,10 +36,10 @@ namespace RentaTo
             {
                 xd.Load(xmlFile);
                 XmlNamespaceManager nsm = new XmlNamespaceManager(xd.NameTable);
-
-                XmlNode node = xd.SelectSingleNode(xmlNode);
                 if (IsNamespace)
-                    node = xd.SelectSingleNode(xmlNode, nsm);
+                    nsm.AddNamespace("ns", xd.DocumentElement.NamespaceURI);
+
+                XmlNode node = xd.SelectSingleNode(xmlNode, nsm);
 
                 if (node != null)
                 {
@@ -67,7 +67,8 @@ namespace RentaTo
         /// <remarks>bool WriteXmlNode(xmlFilePath, xmlNoode, value, true)</remarks>
         public static bool WriteXmlNode(string xmlFile, string xmlNode, string value, bool IsNamespace = false)
         {
-            // Saves only when the node is found. All errors give false.
+            // Saves only when the node is found. All errors give false. With IsNamespace the
+            // document's default namespace is the prefix "ns", as in ReadXmlNode.
             bool result = false;
             XmlDocument xd = new XmlDocument();
             xd.XmlResolver = null;
@@ -75,10 +76,10 @@ namespace RentaTo
             {
                 xd.Load(xmlFile);
                 XmlNamespaceManager nsm = new XmlNamespaceManager(xd.NameTable);
-
-                XmlNode node = xd.SelectSingleNode(xmlNode);
                 if (IsNamespace)
-                    node = xd.SelectSingleNode(xmlNode, nsm);
+                    nsm.AddNamespace("ns", xd.DocumentElement.NamespaceURI);
+
+                XmlNode node = xd.SelectSingleNode(xmlNode, nsm);
 
                 if (node != null)
                 {
@@ -115,7 +116,7 @@ namespace RentaTo
                 xmlnsManager1.AddNamespace("ns", "urn:schemas-microsoft-com:unattend");//前缀+ URI(初始化XmlNamespaceManager)
                 XmlNodeList settingsNodeList = doc.SelectNodes("/ns:unattend/ns:settings", xmlnsManager1);//查找的节点(使用命名空间需使用ns:)
 
-                foreach (XmlNode settingsNode in settingsNodeList)
+                foreach (XmlNode settingsNode in settingsNodeList.Cast<XmlNode>().ToList())
                 {
                     if (settingsNode.Attributes["pass"].Value == attributeValue)
                         settingsNode.ParentNode.RemoveChild(settingsNode);
