@@ -122,6 +122,7 @@ namespace RentaTo
                             exist = true;
                     }
                 }
+                key.Close();
             }
             return exist;
         }
@@ -144,6 +145,7 @@ namespace RentaTo
             {
                 RegistryKey regKey = root.OpenSubKey(subkey);
                 s = regKey.GetSubKeyNames();
+                regKey.Close();
             }
             foreach (string subName in s)
             {
@@ -169,7 +171,10 @@ namespace RentaTo
             if (key != null)
             {
                 if (!IsExistRegKey(root, subkey, name))
+                {
+                    key.Close();
                     return value;
+                }
 
                 switch (key.GetValueKind(name))
                 {
@@ -227,6 +232,7 @@ namespace RentaTo
         public static void CreateRegSubkey(RegistryKey root, string subkey)
         {
             RegistryKey _key = root.CreateSubKey(subkey);
+            _key.Close();
         }
 
         /// <summary>
@@ -289,7 +295,8 @@ namespace RentaTo
                 regSecurity.AddAccessRule(new RegistryAccessRule(userName, RegistryRights.FullControl,
                 InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
 
-                RegistryKey VersionKey = root.OpenSubKey(subkey);
+                // Opened with the right to change its permissions, which SetAccessControl needs.
+                RegistryKey VersionKey = root.OpenSubKey(subkey, RegistryKeyPermissionCheck.ReadWriteSubTree, RegistryRights.ChangePermissions);
                 VersionKey.SetAccessControl(regSecurity);
                 VersionKey.Close();
                 success = true;
@@ -328,6 +335,7 @@ namespace RentaTo
                         regKey.DeleteSubKeyTree(name);
                 }
             }
+            regKey.Close();
         }
 
         /// <summary>
