@@ -31,7 +31,7 @@ namespace RentaTo
         /// <param name="filePath"></param>
         /// <returns></returns>
         [DllImport("kernel32", CharSet = CharSet.Unicode, SetLastError = true)]
-        static extern long WritePrivateProfileString(string section, string key, string val, string filePath);
+        static extern int WritePrivateProfileString(string section, string key, string val, string filePath);
 
         /// <summary>
         /// ini文件读写-读
@@ -75,7 +75,7 @@ namespace RentaTo
             // Writes only into an existing file. A nonzero return from the API means success.
             if (File.Exists(iniFilePath))
             {
-                long OpStation = WritePrivateProfileString(Section, Key, Value, iniFilePath);
+                int OpStation = WritePrivateProfileString(Section, Key, Value, iniFilePath);
                 if (OpStation == 0)
                 {
                     return false;

@@ -305,7 +305,7 @@ long GetPrivateProfileString(const WCHAR *wsection, const WCHAR *wkey, const WCH
 }
 
 /* Sets key=val in section; a NULL val deletes the key, a NULL key deletes the section */
-long WritePrivateProfileString(const WCHAR *wsection, const WCHAR *wkey, const WCHAR *wval, const WCHAR *wfile)
+int WritePrivateProfileString(const WCHAR *wsection, const WCHAR *wkey, const WCHAR *wval, const WCHAR *wfile)
 {
     char *section = from_w(wsection), *key = from_w(wkey), *val = from_w(wval);
     char *file = map_path(from_w(wfile));
@@ -317,7 +317,7 @@ long WritePrivateProfileString(const WCHAR *wsection, const WCHAR *wkey, const W
     int in_section = 0, done = 0;
     char *insert = NULL;
     line_t l;
-    long ok = 0;
+    int ok = 0;
     if (!section || !file)
         goto out;
     while (!done && next_line(p, e, &l)) {
