@@ -269,8 +269,7 @@ namespace DPKTool
 							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
-						bool flag = this.OperateDPK(null);
-						if (!flag)
+						if (!this.OperateDPK(null))
 						{
 							this.OnWindow(() => this.btnOffline.Enabled = true);
 							this.OnWindow(() => this.btnExit.Enabled = true);
@@ -346,8 +345,7 @@ namespace DPKTool
 						this.OnWindow(() => this.btnExit.Enabled = true);
 						return;
 					}
-					bool flag3 = this.OperateDPK(Main.OFFLINE_DPK_BIN_FILE);
-					if (!flag3)
+					if (!this.OperateDPK(Main.OFFLINE_DPK_BIN_FILE))
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str16"), "Fail to inject DPK,please reboot it");
 						this.OnWindow(() => this.btnOffline.Enabled = true);
@@ -477,8 +475,7 @@ namespace DPKTool
 							this.OnWindow(() => this.btnExit.Enabled = true);
 							return;
 						}
-						bool flag = this.OperateDPK(null);
-						if (!flag)
+						if (!this.OperateDPK(null))
 						{
 							this.OnWindow(() => this.btnOnline.Enabled = true);
 							this.OnWindow(() => this.btnExit.Enabled = true);
@@ -551,8 +548,7 @@ namespace DPKTool
 							return;
 						}
 					}
-					bool flag1 = this.OperateDPK(Main.DPK_BIN_FILE);
-					if (!flag1)
+					if (!this.OperateDPK(Main.DPK_BIN_FILE))
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str16"), "Fail to inject DPK,please reboot it");
 						this.OnWindow(() => this.btnOnline.Enabled = true);
@@ -580,7 +576,6 @@ namespace DPKTool
 
 		private void btnSetting_Click(object sender, EventArgs e)
 		{
-			Setting setting;
 			try
 			{
 				this.ShowLog("", "btnSetting clicked");
@@ -599,7 +594,7 @@ namespace DPKTool
 				}
 				else
 				{
-					setting = new Setting()
+					Setting setting = new Setting()
 					{
 						StartPosition = FormStartPosition.CenterParent
 					};
@@ -776,9 +771,7 @@ namespace DPKTool
 					continue;
 				}
 				this.ShowLog("", string.Concat("File missing:", depFile));
-				string str = empty;
-				object[] localRM = new object[] { str, Main.LocRM.GetString("CheckFiles_str0"), depFile, "\r\n" };
-				empty = string.Concat(localRM);
+				empty = string.Concat(empty, Main.LocRM.GetString("CheckFiles_str0"), depFile, "\r\n");
 				flag = false;
 			}
 			if (empty.Length > 0)
@@ -800,7 +793,7 @@ namespace DPKTool
 				Resources.asl.CopyTo(numArray, 0);
 				using (FileStream fileStream = new FileStream(str1, FileMode.Create, FileAccess.Write))
 				{
-					fileStream.Write(numArray, 0, (int)numArray.Length);
+					fileStream.Write(numArray, 0, numArray.Length);
 				}
 				if (!File.Exists(str1))
 				{
@@ -839,7 +832,7 @@ namespace DPKTool
 			}
 			// A product key is 29 characters (5 groups of 5 with 4 hyphens), so the last 29
 			// characters of the dump are kept. Any other length gives an empty key.
-			str = str.TrimEnd(new char[0]);
+			str = str.TrimEnd();
 			if (29 < str.Length)
 			{
 				str = str.Substring(str.Length - 29);
@@ -857,15 +850,13 @@ namespace DPKTool
 
 		public long StartProcess(string exefile, bool IsShowLog, params object[] args)
 		{
-			long num = (long)-1;
+			long num = -1;
 			string empty = string.Empty;
-			object[] objArray = args;
 			// Each argument is followed by a space, so the argument string always ends with a
 			// space.
-			for (int i = 0; i < (int)objArray.Length; i++)
+			foreach (object arg in args)
 			{
-				object obj = objArray[i];
-				empty = string.Concat(empty, obj.ToString(), " ");
+				empty = string.Concat(empty, arg.ToString(), " ");
 			}
 			this.ShowLog("", string.Concat(exefile, " ", empty));
 			ProcessStartInfo processStartInfo = new ProcessStartInfo()
@@ -885,17 +876,16 @@ namespace DPKTool
 				// its end can come before the exit, so the exit is waited for before ExitCode.
 				string str = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
-				num = (long)process.ExitCode;
-				if (IsShowLog && num != (long)0)
+				num = process.ExitCode;
+				if (IsShowLog && num != 0)
 				{
 					this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
 					this.OnWindow(() => this.rbLog.AppendText(string.Concat("\r\n", str, "\r\n ")));
 					this.ShowLog("", str);
 				}
 			}
-            catch (Exception exception1)
+            catch (Exception exception)
             {
-                Exception exception = exception1;
                 this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
                 this.ShowLog(" ", string.Concat("Error run:", exefile, exception.Message));
             }
@@ -941,16 +931,15 @@ namespace DPKTool
 					}
 					else
 					{
-						TextWriter streamWriter1 = new StreamWriter(Main.LOG_FILE);
-						streamWriter1.WriteLine(str1);
-						streamWriter1.Flush();
-						streamWriter1.Close();
-						streamWriter1 = null;
+						TextWriter textWriter = new StreamWriter(Main.LOG_FILE);
+						textWriter.WriteLine(str1);
+						textWriter.Flush();
+						textWriter.Close();
+						textWriter = null;
 					}
 				}
-				catch (Exception exception1)
+				catch (Exception exception)
 				{
-					Exception exception = exception1;
 					this.rbLog.AppendText(string.Concat("Error:", exception.Message));
 				}
 			}
@@ -1295,8 +1284,7 @@ namespace DPKTool
 
 		private bool OperateDPK(string binPath = null)
 		{
-			string bIOSVENDOR = Utils.BIOSVENDOR;
-			if (bIOSVENDOR == "American")
+			if (Utils.BIOSVENDOR == "American")
 			{
 				this.ShowLog("AMI Bios", "AMI Bios");
 				// The plain write or erase is tried first. If it fails, it is retried with
@@ -1308,7 +1296,7 @@ namespace DPKTool
 				this.ShowLog(Main.LocRM.GetString("Inject_DPK_str1_ex"), "Retry another option...");
 				return this.CommandAMIBios(true, true, binPath);
 			}
-			if (bIOSVENDOR == "Insyde")
+			if (Utils.BIOSVENDOR == "Insyde")
 			{
 				this.ShowLog("Insyde Bios", "Insyde Bios");
 				long num;
@@ -1399,10 +1387,8 @@ namespace DPKTool
 			try
 			{
 				bINPATH = new string[] { Main.BIN_PATH, Main.OFFLINE_PATH, Main.OFFLINE_DPK_PATH, Main.OFFLINE_CBR_PATH };
-				string[] strArrays = bINPATH;
-				for (int i = 0; i < (int)strArrays.Length; i++)
+				foreach (string str in bINPATH)
 				{
-					string str = strArrays[i];
 					if (!Directory.Exists(str))
 					{
 						Directory.CreateDirectory(str);
@@ -1501,13 +1487,12 @@ namespace DPKTool
                     oATool64 = new byte[Resources.OATool32.Length];
                     Resources.OATool32.CopyTo(oATool64, 0);
 				}
-				string bIOSVENDOR = Utils.BIOSVENDOR;
-				if (bIOSVENDOR == "American")
+				if (Utils.BIOSVENDOR == "American")
 				{
 					Console.WriteLine("trace1");
 					this.LIST_DEPEND_FILES = strs;
 				}
-				else if (bIOSVENDOR == "Insyde")
+				else if (Utils.BIOSVENDOR == "Insyde")
 				{
 					this.LIST_DEPEND_FILES = strs1;
 				}
@@ -1595,14 +1580,13 @@ namespace DPKTool
 					}
 					if (content != null)
 					{
-						fileStream.Write(content, 0, (int)content.Length);
+						fileStream.Write(content, 0, content.Length);
 					}
 					fileStream.Close();
 				}
 			}
-			catch (Exception exception1)
+			catch (Exception exception)
 			{
-				Exception exception = exception1;
 				this.ShowLog("", string.Concat("CreateDependFiles: ", exception.Message));
 			}
 		}
@@ -1663,9 +1647,7 @@ namespace DPKTool
 			this.btnSetting.Text = Main.LocRM.GetString("btnSetting");
 			this.btnExit.Text = Main.LocRM.GetString("btnExit");
 			this.rbLog.Font = new Font("Microsoft Sans Serif", 9f, FontStyle.Regular, GraphicsUnit.Point, 0);
-			RichTextBox richTextBox = this.rbLog;
-			object[] localRM = new object[] { Main.LocRM.GetString("App_readme"), "\r\n" };
-			richTextBox.Text = string.Format(string.Concat(localRM), Main.eMail);
+			this.rbLog.Text = string.Format(string.Concat(Main.LocRM.GetString("App_readme"), "\r\n"), Main.eMail);
 			this.lbKeyID.Text = Main.LocRM.GetString("checkBiosDpk");
 			this.lbKey.Text = string.Empty;
 			this.lbSN.Text = Main.LocRM.GetString("checkBiosSn");
@@ -1735,7 +1717,7 @@ namespace DPKTool
 						"type",
 						str
 					};
-					str2 = Utils.StartProcessStr("cmd.exe", strs).TrimEnd(new char[0]);
+					str2 = Utils.StartProcessStr("cmd.exe", strs).TrimEnd();
 					if (str2.Length > 29)
 					{
 						str2 = str2.Trim().Substring(str2.Length - 29);
@@ -1776,10 +1758,10 @@ namespace DPKTool
 					{
 						// One specific exit code shows a message and ends the report. Other
 						// failures clean up the temporary XMLs and offer a retry.
-						bool flag = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals((long)(-1073741516)));
+						bool flag = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
 						if (!flag)
 						{
-							flag = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals((long)(-1073741516)));
+							flag = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
 						}
 						if (flag)
 						{
@@ -1801,10 +1783,10 @@ namespace DPKTool
 					for (int i = 1; i <= 3; i++)
 					{
 						this.ShowLog(string.Concat(Main.LocRM.GetString("Report_CBR_str8"), i), string.Concat("Repeat report CBR:", i));
-						bool is64BitOperatingSystem1 = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals((long)(-1073741516)));
+						bool is64BitOperatingSystem1 = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
 						if (!is64BitOperatingSystem1)
 						{
-							is64BitOperatingSystem1 = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals((long)(-1073741516)));
+							is64BitOperatingSystem1 = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
 						}
 						if (is64BitOperatingSystem1)
 						{
@@ -1813,7 +1795,6 @@ namespace DPKTool
 						Thread.Sleep(1000);
 					}
 				}
-				string oA3LOGFILE = Main.OA3_LOG_FILE;
 				// The OA3 trace log is kept per key under OA3_LOG, named by the key ID.
 				string str4 = string.Concat(Main.CURRENT_DIR_PATH, "OA3_LOG\\", str3, ".log");
 				string str5 = string.Concat(Main.CURRENT_DIR_PATH, "OA3_LOG\\");
@@ -1821,7 +1802,7 @@ namespace DPKTool
 				{
 					Directory.CreateDirectory(str5);
 				}
-				File.Copy(oA3LOGFILE, str4, true);
+				File.Copy(Main.OA3_LOG_FILE, str4, true);
 				this.ShowLog(Main.LocRM.GetString("Report_CBR_str3"), "Reporting CBR success");
 				this.ShowLog(string.Concat("Key ID:", str3), string.Concat("Key ID:", str3));
 				if (str2.Length > 0)
