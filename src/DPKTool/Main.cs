@@ -196,10 +196,10 @@ namespace DPKTool
 			// HASH_LENGTH_4K is false only on builds 10.0.14393, any 10.0.10xxx, or 6.3.9600, and
 			// true on every other OS version. Together with IsMDOSServer, it decides which
 			// embedded OA3Tool binary CreateDependFiles extracts.
-			bool num = (Main.CURRENT_OS_VERSION.Contains("10.0.14393") || Main.CURRENT_OS_VERSION.Contains("10.0.10") ? true : Main.CURRENT_OS_VERSION.Contains("6.3.9600"));
+			bool uses128bHash = Main.CURRENT_OS_VERSION.Contains("10.0.14393") || Main.CURRENT_OS_VERSION.Contains("10.0.10") || Main.CURRENT_OS_VERSION.Contains("6.3.9600");
 			// This must be set before CreateDependFiles runs, because that method reads the flag
 			// to pick the tool resource.
-			Main.HASH_LENGTH_4K = !num;
+			Main.HASH_LENGTH_4K = !uses128bHash;
 			// This runs after InitBios, because the dependency list depends on Utils.BIOSVENDOR.
 			this.CreateDependFiles(Main.HASH_LENGTH_4K, this.IsMDOSServer);
 		}
@@ -303,8 +303,8 @@ namespace DPKTool
 						// old key to be injected.
 						Utils.DeleteFile(Main.OFFLINE_DPK_BIN_FILE);
 					}
-					List<string> strs = Utils.MapFiles(Main.OFFLINE_DPK_PATH, ".xml", false);
-					if (strs.Count < 1)
+					List<string> xmlFiles = Utils.MapFiles(Main.OFFLINE_DPK_PATH, ".xml", false);
+					if (xmlFiles.Count < 1)
 					{
 						this.OnWindow(() => this.rbLog.Text = "");
 						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
@@ -315,18 +315,18 @@ namespace DPKTool
 						return;
 					}
 					this.OnWindow(() => this.rbLog.Text = "");
-					this.ShowLog(string.Concat("Found xml count:", strs.Count.ToString()), string.Concat("Found offline dpk count:", strs.Count.ToString()));
+					this.ShowLog(string.Concat("Found xml count:", xmlFiles.Count.ToString()), string.Concat("Found offline dpk count:", xmlFiles.Count.ToString()));
 					// Only the first XML found is used. After a successful report ReportCBR
 					// deletes it, so the next run takes the next file.
-					Main.OFFLINE_TARGET_DPK_XML = Path.GetFileName(strs[0]);
-					this.ShowLog(string.Concat("Target DPK:", Path.GetFileName(strs[0])), string.Concat("Target DPK:", Path.GetFileName(strs[0])));
+					Main.OFFLINE_TARGET_DPK_XML = Path.GetFileName(xmlFiles[0]);
+					this.ShowLog(string.Concat("Target DPK:", Path.GetFileName(xmlFiles[0])), string.Concat("Target DPK:", Path.GetFileName(xmlFiles[0])));
 					// The same file name is used for input and for output under OfflineCBR.
 					// ReportCBR later looks for that output file by this name.
-					bool flag1 = Utils.WriteXmlNode(Main.CFG_OFFLINE, "/OA3/FileBased/InputKeyXMLFile", string.Concat("Offline\\OfflineDPK\\", Main.OFFLINE_TARGET_DPK_XML), null);
-					bool flag2 = Utils.WriteXmlNode(Main.CFG_OFFLINE, "/OA3/OutputData/ReportedXMLFile", string.Concat("Offline\\OfflineCBR\\", Main.OFFLINE_TARGET_DPK_XML), null);
+					bool inputWritten = Utils.WriteXmlNode(Main.CFG_OFFLINE, "/OA3/FileBased/InputKeyXMLFile", string.Concat("Offline\\OfflineDPK\\", Main.OFFLINE_TARGET_DPK_XML), null);
+					bool outputWritten = Utils.WriteXmlNode(Main.CFG_OFFLINE, "/OA3/OutputData/ReportedXMLFile", string.Concat("Offline\\OfflineCBR\\", Main.OFFLINE_TARGET_DPK_XML), null);
 					// The flow stops when either config write fails, so the tool never assembles
 					// from another XML than the target.
-					if (!flag1 || !flag2)
+					if (!inputWritten || !outputWritten)
 					{
 						this.OnWindow(() => this.rbLog.Text = "");
 						this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
@@ -396,9 +396,9 @@ namespace DPKTool
 			}
 			if (this.IsMDOSServer && Main.HASH_LENGTH_4K)
 			{
-				string str2 = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/ServerBased/Parameters/BusinessID", null);
+				string businessID = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/ServerBased/Parameters/BusinessID", null);
 				// "xxx" is treated the same as an unset BusinessID.
-				if (string.IsNullOrEmpty(str2) || str2 == "xxx")
+				if (string.IsNullOrEmpty(businessID) || businessID == "xxx")
 				{
 					this.rbLog.ForeColor = Color.Red;
 					this.rbLog.Text = "You need to connect MDOS server";
@@ -443,13 +443,13 @@ namespace DPKTool
 				}
 				if (Main.BIOSDPKID.Length > 0)
 				{
-					System.Windows.Forms.DialogResult str1;
+					System.Windows.Forms.DialogResult choice;
 					if (File.Exists(Main.REPORT_LOG_FILE))
 					{
 						this.ShowLog(" ", string.Concat("Key ID:", Main.BIOSDPKID));
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str01"), "It's OK,Done");
 						// Two-button dialog: OK means erase.
-						str1 = this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str01"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, new string[] { "EraseDPK", "Cancel" }));
+						choice = this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str01"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, new string[] { "EraseDPK", "Cancel" }));
 					}
 					else
 					{
@@ -457,15 +457,15 @@ namespace DPKTool
 						this.ShowLog(" ", string.Concat("Key ID:", Main.BIOSDPKID));
 						// Three-button dialog: Yes maps to ReportCBR, No to EraseDPK, and Cancel
 						// to Cancel.
-						str1 = this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str07"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new string[] { "ReportCBR", "EraseDPK", "Cancel" }));
+						choice = this.OnWindow(() => MsgBoxEx.Show(Main.LocRM.GetString("Form1_Load_str07"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.YesNoCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, new string[] { "ReportCBR", "EraseDPK", "Cancel" }));
 					}
-					if (str1 == System.Windows.Forms.DialogResult.Yes)
+					if (choice == System.Windows.Forms.DialogResult.Yes)
 					{
 						this.ShowLog(Main.LocRM.GetString("Form1_Load_str08"), "Try to report CBR... ");
 						this.ReportCBR(null);
 					}
 					// Both OK (two-button form) and No (three-button form) mean erase.
-					if (str1 == System.Windows.Forms.DialogResult.OK || str1 == System.Windows.Forms.DialogResult.No)
+					if (choice == System.Windows.Forms.DialogResult.OK || choice == System.Windows.Forms.DialogResult.No)
 					{
 						this.ShowLog(Main.LocRM.GetString("String_ChangeDPK"), "I want to erase DPK...");
 						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("String_ConfirmEraseDPK"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation)) == System.Windows.Forms.DialogResult.Cancel)
@@ -492,7 +492,7 @@ namespace DPKTool
 							this.SysReboot();
 						}
 					}
-					if (str1 == System.Windows.Forms.DialogResult.Cancel)
+					if (choice == System.Windows.Forms.DialogResult.Cancel)
 					{
 						this.ShowLog("Cancel", "Cancel ");
 					}
@@ -516,9 +516,9 @@ namespace DPKTool
 					}
 					else
 					{
-						string str = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/ServerBased/Parameters/Parameter", "value");
-						this.ShowLog(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), str, Main.LocRM.GetString("Form1_Load_str18")), string.Concat("DPK type:", str, ",Confirm to download DPK ?"));
-						if (this.OnWindow(() => MsgBoxEx.Show(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), str, "\r\n\n", Main.LocRM.GetString("Form1_Load_str18")), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, new string[] { "Download", "Cancel" })) == System.Windows.Forms.DialogResult.Cancel)
+						string partNumber = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/ServerBased/Parameters/Parameter", "value");
+						this.ShowLog(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), partNumber, Main.LocRM.GetString("Form1_Load_str18")), string.Concat("DPK type:", partNumber, ",Confirm to download DPK ?"));
+						if (this.OnWindow(() => MsgBoxEx.Show(string.Concat(Main.LocRM.GetString("Form1_Load_str23"), partNumber, "\r\n\n", Main.LocRM.GetString("Form1_Load_str18")), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, new string[] { "Download", "Cancel" })) == System.Windows.Forms.DialogResult.Cancel)
 						{
 							this.ShowLog(Main.LocRM.GetString("Form1_Load_str19"), "Cancel download");
 							this.OnWindow(() => this.btnOnline.Enabled = true);
@@ -762,8 +762,8 @@ namespace DPKTool
 
 		private bool CheckFiles(List<string> depFiles)
 		{
-			bool flag = true;
-			string empty = string.Empty;
+			bool allExist = true;
+			string missingText = string.Empty;
 			foreach (string depFile in depFiles)
 			{
 				if (File.Exists(depFile))
@@ -771,98 +771,98 @@ namespace DPKTool
 					continue;
 				}
 				this.ShowLog("", string.Concat("File missing:", depFile));
-				empty = string.Concat(empty, Main.LocRM.GetString("CheckFiles_str0"), depFile, "\r\n");
-				flag = false;
+				missingText = string.Concat(missingText, Main.LocRM.GetString("CheckFiles_str0"), depFile, "\r\n");
+				allExist = false;
 			}
-			if (empty.Length > 0)
+			if (missingText.Length > 0)
 			{
 				this.rbLog.ForeColor = Color.Red;
-				this.rbLog.Text = empty;
+				this.rbLog.Text = missingText;
 				this.rbLog.SelectionColor = Color.Black;
 			}
-			return flag;
+			return allExist;
 		}
 
 		private string readInjectedDpk()
 		{
-			string str = string.Empty;
-			string str1 = string.Concat(Main.BIN_PATH, "\\asl.exe");
-			if (!File.Exists(str1))
+			string key = string.Empty;
+			string aslFile = string.Concat(Main.BIN_PATH, "\\asl.exe");
+			if (!File.Exists(aslFile))
 			{
-				byte[] numArray = new byte[Resources.asl.Length];
-				Resources.asl.CopyTo(numArray, 0);
-				using (FileStream fileStream = new FileStream(str1, FileMode.Create, FileAccess.Write))
+				byte[] aslBytes = new byte[Resources.asl.Length];
+				Resources.asl.CopyTo(aslBytes, 0);
+				using (FileStream fileStream = new FileStream(aslFile, FileMode.Create, FileAccess.Write))
 				{
-					fileStream.Write(numArray, 0, numArray.Length);
+					fileStream.Write(aslBytes, 0, aslBytes.Length);
 				}
-				if (!File.Exists(str1))
+				if (!File.Exists(aslFile))
 				{
-					return str;
+					return key;
 				}
 			}
-			List<string> strs = new List<string>()
+			List<string> aslArgs = new List<string>()
 			{
 				"/tab=msdm",
 				"/c"
 			};
-			Utils.StartProcess(str1, strs, false);
+			Utils.StartProcess(aslFile, aslArgs, false);
 			// Gives the dump tool time to write its msdm .bin file before the directory is
 			// scanned.
 			Thread.Sleep(500);
-			foreach (string str2 in Utils.MapFiles(Main.CURRENT_DIR_PATH, ".bin", false))
+			foreach (string binFile in Utils.MapFiles(Main.CURRENT_DIR_PATH, ".bin", false))
 			{
 				// Only the first .bin whose name contains "msdm" is read. Other .bin files in the
 				// directory are left alone.
-				if (!str2.ToLower().Contains("msdm"))
+				if (!binFile.ToLower().Contains("msdm"))
 				{
 					continue;
 				}
-				List<string> strs1 = new List<string>()
+				List<string> typeArgs = new List<string>()
 				{
 					"/c",
 					"type",
-					str2
+					binFile
 				};
-				str = Utils.StartProcessStr("cmd.exe", strs1);
-				if (File.Exists(str2) && !FileNet.IsFileInUse(str2))
+				key = Utils.StartProcessStr("cmd.exe", typeArgs);
+				if (File.Exists(binFile) && !FileNet.IsFileInUse(binFile))
 				{
-					File.Delete(str2);
+					File.Delete(binFile);
 				}
 				break;
 			}
 			// A product key is 29 characters (5 groups of 5 with 4 hyphens), so the last 29
 			// characters of the dump are kept. Any other length gives an empty key.
-			str = str.TrimEnd();
-			if (29 < str.Length)
+			key = key.TrimEnd();
+			if (29 < key.Length)
 			{
-				str = str.Substring(str.Length - 29);
+				key = key.Substring(key.Length - 29);
 			}
-			if (str.Length != 29)
+			if (key.Length != 29)
 			{
-				str = string.Empty;
+				key = string.Empty;
 			}
-			if (!FileNet.IsFileInUse(str1))
+			if (!FileNet.IsFileInUse(aslFile))
 			{
-				File.Delete(str1);
+				File.Delete(aslFile);
 			}
-			return str;
+			return key;
 		}
 
 		public long StartProcess(string exefile, bool IsShowLog, params object[] args)
 		{
-			long num = -1;
-			string empty = string.Empty;
+			long exitCode = -1;
+			string arguments = string.Empty;
 			// Each argument is followed by a space, so the argument string always ends with a
 			// space.
 			foreach (object arg in args)
 			{
-				empty = string.Concat(empty, arg.ToString(), " ");
+				arguments = string.Concat(arguments, arg.ToString(), " ");
 			}
-			this.ShowLog("", string.Concat(exefile, " ", empty));
+			this.ShowLog("", string.Concat(exefile, " ", arguments));
 			ProcessStartInfo processStartInfo = new ProcessStartInfo()
 			{
 				FileName = exefile,
-				Arguments = empty,
+				Arguments = arguments,
 				CreateNoWindow = true,
 				UseShellExecute = false,
 				RedirectStandardOutput = true
@@ -874,14 +874,14 @@ namespace DPKTool
 				process.Start();
 				// Standard output is read to the end first, so a full pipe cannot block the tool;
 				// its end can come before the exit, so the exit is waited for before ExitCode.
-				string str = process.StandardOutput.ReadToEnd();
+				string output = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
-				num = process.ExitCode;
-				if (IsShowLog && num != 0)
+				exitCode = process.ExitCode;
+				if (IsShowLog && exitCode != 0)
 				{
 					this.OnWindow(() => this.rbLog.SelectionColor = Color.Red);
-					this.OnWindow(() => this.rbLog.AppendText(string.Concat("\r\n", str, "\r\n ")));
-					this.ShowLog("", str);
+					this.OnWindow(() => this.rbLog.AppendText(string.Concat("\r\n", output, "\r\n ")));
+					this.ShowLog("", output);
 				}
 			}
             catch (Exception exception)
@@ -899,7 +899,7 @@ namespace DPKTool
 			}
 			// -1 means the process could not be started or threw an exception. Otherwise this is
 			// the tool's exit code.
-			return num;
+			return exitCode;
 		}
 
 		public void ShowLog(string showMsg, string writeMsg)
@@ -910,13 +910,13 @@ namespace DPKTool
 				this.Invoke(new Action<string, string>(this.ShowLog), new object[] { showMsg, writeMsg });
 				return;
 			}
-			string str = string.Format("{0} >>> {1}\r\n", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), showMsg);
-			string str1 = string.Format("{0} >>> {1}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), writeMsg);
+			string showLine = string.Format("{0} >>> {1}\r\n", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), showMsg);
+			string writeLine = string.Format("{0} >>> {1}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), writeMsg);
 			// An empty showMsg writes only to the file. An empty writeMsg shows text only on
 			// screen.
 			if (showMsg.Length > 0)
 			{
-				this.rbLog.AppendText(str);
+				this.rbLog.AppendText(showLine);
 			}
 			if (writeMsg.Length > 0)
 			{
@@ -926,13 +926,13 @@ namespace DPKTool
 					{
 						using (StreamWriter streamWriter = File.AppendText(Main.LOG_FILE))
 						{
-							streamWriter.WriteLine(str1);
+							streamWriter.WriteLine(writeLine);
 						}
 					}
 					else
 					{
 						TextWriter textWriter = new StreamWriter(Main.LOG_FILE);
-						textWriter.WriteLine(str1);
+						textWriter.WriteLine(writeLine);
 						textWriter.Flush();
 						textWriter.Close();
 						textWriter = null;
@@ -1072,17 +1072,17 @@ namespace DPKTool
 
 		private string Get_IPV4Address()
 		{
-			string str = "";
+			string ipv4Address = "";
 			IPAddress[] addressList = Dns.GetHostEntry(Dns.GetHostName()).AddressList;
 			foreach (IPAddress address in addressList)
 			{
 				// When there are several IPv4 addresses, the last one listed is shown.
 				if (address.AddressFamily == AddressFamily.InterNetwork)
 				{
-					str = address.ToString();
+					ipv4Address = address.ToString();
 				}
 			}
-			return str;
+			return ipv4Address;
 		}
 
 		private void InitBios()
@@ -1299,18 +1299,18 @@ namespace DPKTool
 			if (Utils.BIOSVENDOR == "Insyde")
 			{
 				this.ShowLog("Insyde Bios", "Insyde Bios");
-				long num;
+				long exitCode;
 				// A null binPath means erase (-E). Otherwise the given bin is written with a key
 				// check.
 				if (string.IsNullOrEmpty(binPath))
 				{
-					num = this.StartProcess(Main.INSYDE_BIOS_TOOL, true, new object[] { "-E" });
+					exitCode = this.StartProcess(Main.INSYDE_BIOS_TOOL, true, new object[] { "-E" });
 				}
 				else
 				{
-					num = this.StartProcess(Main.INSYDE_BIOS_TOOL, true, new object[] { binPath, "-keychk" });
+					exitCode = this.StartProcess(Main.INSYDE_BIOS_TOOL, true, new object[] { binPath, "-keychk" });
 				}
-				return num == 0;
+				return exitCode == 0;
 			}
 			this.ShowLog(Main.LocRM.GetString("Inject_DPK_str2"), "Unknown bios");
 			return false;
@@ -1376,22 +1376,22 @@ namespace DPKTool
 
 		private void CreateDependFiles(bool Is4KHash, bool IsMDOS)
 		{
-			string[] bINPATH;
-			List<string> strs;
-			List<string> strs1;
-			byte[] oA3Tool64;
-			byte[] afuwin64;
-			byte[] amifldrv64;
-			byte[] oATool64;
+			string[] folders;
+			List<string> amiFiles;
+			List<string> insydeFiles;
+			byte[] oa3Tool;
+			byte[] afuwin;
+			byte[] amifldrv;
+			byte[] oaTool;
 
 			try
 			{
-				bINPATH = new string[] { Main.BIN_PATH, Main.OFFLINE_PATH, Main.OFFLINE_DPK_PATH, Main.OFFLINE_CBR_PATH };
-				foreach (string str in bINPATH)
+				folders = new string[] { Main.BIN_PATH, Main.OFFLINE_PATH, Main.OFFLINE_DPK_PATH, Main.OFFLINE_CBR_PATH };
+				foreach (string folder in folders)
 				{
-					if (!Directory.Exists(str))
+					if (!Directory.Exists(folder))
 					{
-						Directory.CreateDirectory(str);
+						Directory.CreateDirectory(folder);
 					}
 				}
 				if (Environment.Is64BitOperatingSystem)
@@ -1399,7 +1399,7 @@ namespace DPKTool
 					Main.OA3TOOL = Main.OA3TOOL64;
 					Main.INSYDE_BIOS_TOOL = Main.OATOOL64;
 					Main.AMI_BIOS_TOOL = Main.AFUWIN64;
-					strs = new List<string>()
+					amiFiles = new List<string>()
 					{
 						Setting.CFG_OA3TOOL,
 						Main.CFG_CHECKUP,
@@ -1410,7 +1410,7 @@ namespace DPKTool
 						Main.AMI_SYS64,
 						Main.CREDUI
 					};
-					strs1 = new List<string>()
+					insydeFiles = new List<string>()
 					{
 						Setting.CFG_OA3TOOL,
 						Main.CFG_CHECKUP,
@@ -1424,32 +1424,32 @@ namespace DPKTool
 					// build is extracted.
 					if (Is4KHash & IsMDOS)
                     {
-                        oA3Tool64 = new byte[Resources.OA3Tool64.Length];
-                        Resources.OA3Tool64.CopyTo(oA3Tool64, 0);
+                        oa3Tool = new byte[Resources.OA3Tool64.Length];
+                        Resources.OA3Tool64.CopyTo(oa3Tool, 0);
                     }
                     else
 					{
-                        oA3Tool64 = new byte[Resources.OA3Tool64_128b.Length];
-                        Resources.OA3Tool64_128b.CopyTo(oA3Tool64, 0);
+                        oa3Tool = new byte[Resources.OA3Tool64_128b.Length];
+                        Resources.OA3Tool64_128b.CopyTo(oa3Tool, 0);
 					}
 					Console.WriteLine("trace");
-					Console.WriteLine(oA3Tool64.Length);
+					Console.WriteLine(oa3Tool.Length);
 					Console.WriteLine(Resources.Afuwin64.Length);
 					Console.WriteLine(Utils.BIOSVENDOR);
 					Console.WriteLine("trace");
-					afuwin64 = new byte[Resources.Afuwin64.Length];
-					Resources.Afuwin64.CopyTo(afuwin64, 0);
-					amifldrv64 = new byte[Resources.amifldrv64.Length];
-					Resources.amifldrv64.CopyTo(amifldrv64, 0);
-					oATool64 = new byte[Resources.OATool64.Length];
-					Resources.OATool64.CopyTo(oATool64, 0);
+					afuwin = new byte[Resources.Afuwin64.Length];
+					Resources.Afuwin64.CopyTo(afuwin, 0);
+					amifldrv = new byte[Resources.amifldrv64.Length];
+					Resources.amifldrv64.CopyTo(amifldrv, 0);
+					oaTool = new byte[Resources.OATool64.Length];
+					Resources.OATool64.CopyTo(oaTool, 0);
 				}
 				else
 				{
 					Main.OA3TOOL = Main.OA3TOOL32;
 					Main.INSYDE_BIOS_TOOL = Main.OATOOL32;
 					Main.AMI_BIOS_TOOL = Main.AFUWIN32;
-					strs = new List<string>()
+					amiFiles = new List<string>()
 					{
 						Setting.CFG_OA3TOOL,
 						Main.CFG_CHECKUP,
@@ -1460,7 +1460,7 @@ namespace DPKTool
 						Main.AMI_SYS32,
 						Main.CREDUI
 					};
-					strs1 = new List<string>()
+					insydeFiles = new List<string>()
 					{
 						Setting.CFG_OA3TOOL,
 						Main.CFG_CHECKUP,
@@ -1472,29 +1472,29 @@ namespace DPKTool
 					};
 					if (Is4KHash & IsMDOS)
 					{
-                        oA3Tool64 = new byte[Resources.OA3Tool32.Length];
-                        Resources.OA3Tool32.CopyTo(oA3Tool64, 0);
+                        oa3Tool = new byte[Resources.OA3Tool32.Length];
+                        Resources.OA3Tool32.CopyTo(oa3Tool, 0);
 					}
 					else
 					{
-                        oA3Tool64 = new byte[Resources.OA3Tool32_128b.Length];
-                        Resources.OA3Tool32_128b.CopyTo(oA3Tool64, 0);
+                        oa3Tool = new byte[Resources.OA3Tool32_128b.Length];
+                        Resources.OA3Tool32_128b.CopyTo(oa3Tool, 0);
                     }
-                    afuwin64 = new byte[Resources.Afuwin32.Length];
-                    Resources.Afuwin32.CopyTo(afuwin64, 0);
-                    amifldrv64 = new byte[Resources.amifldrv32.Length];
-                    Resources.amifldrv32.CopyTo(amifldrv64, 0);
-                    oATool64 = new byte[Resources.OATool32.Length];
-                    Resources.OATool32.CopyTo(oATool64, 0);
+                    afuwin = new byte[Resources.Afuwin32.Length];
+                    Resources.Afuwin32.CopyTo(afuwin, 0);
+                    amifldrv = new byte[Resources.amifldrv32.Length];
+                    Resources.amifldrv32.CopyTo(amifldrv, 0);
+                    oaTool = new byte[Resources.OATool32.Length];
+                    Resources.OATool32.CopyTo(oaTool, 0);
 				}
 				if (Utils.BIOSVENDOR == "American")
 				{
 					Console.WriteLine("trace1");
-					this.LIST_DEPEND_FILES = strs;
+					this.LIST_DEPEND_FILES = amiFiles;
 				}
 				else if (Utils.BIOSVENDOR == "Insyde")
 				{
-					this.LIST_DEPEND_FILES = strs1;
+					this.LIST_DEPEND_FILES = insydeFiles;
 				}
 				else
 				{
@@ -1505,34 +1505,34 @@ namespace DPKTool
 				}
 				if (Main.DEBUG)
 				{
-					foreach (string lISTDEPENDFILE in this.LIST_DEPEND_FILES)
+					foreach (string dependFile in this.LIST_DEPEND_FILES)
 					{
-						this.ShowLog("", string.Concat("DependFile==>", lISTDEPENDFILE));
+						this.ShowLog("", string.Concat("DependFile==>", dependFile));
 					}
 				}
-				foreach (string lISTDEPENDFILE1 in this.LIST_DEPEND_FILES)
+				foreach (string dependFile in this.LIST_DEPEND_FILES)
 				{
-					if (string.IsNullOrEmpty(lISTDEPENDFILE1))
+					if (string.IsNullOrEmpty(dependFile))
 					{
 						continue;
 					}
-					string str1 = Path.GetFileName(lISTDEPENDFILE1);
-					if (File.Exists(lISTDEPENDFILE1))
+					string fileName = Path.GetFileName(dependFile);
+					if (File.Exists(dependFile))
 					{
 						// An existing .cfg is kept, so user edits survive restarts. Every other
 						// dependency is rewritten from resources on each start.
-						if (str1.ToLower().Contains(".cfg"))
+						if (fileName.ToLower().Contains(".cfg"))
 						{
 							continue;
 						}
-						File.Delete(lISTDEPENDFILE1);
+						File.Delete(dependFile);
 					}
 					// A file is always created. A name with no matching resource ends up as an
 					// empty file.
-					FileStream fileStream = new FileStream(lISTDEPENDFILE1, FileMode.Create, FileAccess.Write);
-					Console.WriteLine(str1.ToLower());
+					FileStream fileStream = new FileStream(dependFile, FileMode.Create, FileAccess.Write);
+					Console.WriteLine(fileName.ToLower());
 					Console.WriteLine("trace9");
-					string lower = str1.ToLower();
+					string lower = fileName.ToLower();
 					byte[] content = null;
 					if (lower == "oa3tool.cfg")
 					{
@@ -1548,11 +1548,11 @@ namespace DPKTool
 					}
 					else if (lower == "oa3tool32.exe" || lower == "oa3tool64.exe")
 					{
-						content = oA3Tool64;
+						content = oa3Tool;
 					}
 					else if (lower == "afuwin32.exe" || lower == "afuwin64.exe")
 					{
-						content = afuwin64;
+						content = afuwin;
 					}
 					else if (lower == "amidewin.exe")
 					{
@@ -1560,7 +1560,7 @@ namespace DPKTool
 					}
 					else if (lower == "amifldrv32.sys" || lower == "amifldrv64.sys")
 					{
-						content = amifldrv64;
+						content = amifldrv;
 					}
 					else if (lower == "credui.dll")
 					{
@@ -1568,7 +1568,7 @@ namespace DPKTool
 					}
 					else if (lower == "oatool32.exe" || lower == "oatool64.exe")
 					{
-						content = oATool64;
+						content = oaTool;
 					}
 					else if (lower == "h2osde-w.exe")
 					{
@@ -1593,17 +1593,17 @@ namespace DPKTool
 
 		private string IsExistDPK()
 		{
-			string empty = string.Empty;
+			string keyID = string.Empty;
 			Utils.DeleteFile(Main.TEMP_BIOSKEY);
 			// OA3Tool /Report with checkup.cfg writes Bioskey.xml. A failed run returns an empty
 			// ID, which means no key is present.
 			if (this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", Main.CFG_CHECKUP) }) == 0)
 			{
 				Thread.Sleep(500);
-				empty = Utils.ReadXmlNode(Main.TEMP_BIOSKEY, "/Key/ProductKeyID", null);
+				keyID = Utils.ReadXmlNode(Main.TEMP_BIOSKEY, "/Key/ProductKeyID", null);
 				File.Delete(Main.TEMP_BIOSKEY);
 			}
-			return empty;
+			return keyID;
 		}
 
 		private void lbCopyright_DoubleClick(object sender, EventArgs e)
@@ -1660,19 +1660,19 @@ namespace DPKTool
 			this.qrCodeKeyID.Visible = false;
 			this.qrCodeKey.Visible = false;
 			this.qrCodeSN.Visible = false;
-			string str = (this.IsMDOSServer ? "MDOS | " : "DIS | ");
+			string serverType = (this.IsMDOSServer ? "MDOS | " : "DIS | ");
 			// The version gate applies only for MDOS. A failure disables both Online and Offline.
 			if (!this.CheckOA3ToolVersion(Main.OA3TOOL) && this.IsMDOSServer)
 			{
 				this.gbOperation.ForeColor = Color.Red;
-				this.gbOperation.Text = string.Concat(str, Main.LocRM.GetString("oa3toolVersion"), Main.OA3TOOL_VERSION);
+				this.gbOperation.Text = string.Concat(serverType, Main.LocRM.GetString("oa3toolVersion"), Main.OA3TOOL_VERSION);
 				this.rbLog.ForeColor = Color.Red;
 				this.rbLog.Text = string.Concat("\r\n", Main.LocRM.GetString("invalid_oa3tool_version"), Main.OA3TOOL_VERSION);
 				this.btnOnline.Enabled = false;
 				this.btnOffline.Enabled = false;
 				return;
 			}
-			this.gbOperation.Text = string.Concat(str, Main.LocRM.GetString("oa3toolVersion"), Main.OA3TOOL_VERSION);
+			this.gbOperation.Text = string.Concat(serverType, Main.LocRM.GetString("oa3toolVersion"), Main.OA3TOOL_VERSION);
 			this.ShowDpkOrSnInfo(null, null, null);
 			// A connected machine gets Online only, and an unconnected one gets Offline only.
 			if (this.IsConnected())
@@ -1685,10 +1685,10 @@ namespace DPKTool
 
 		private void ReportCBR(string configFile = null)
 		{
-			string str;
-			string str1 = string.Empty;
-			string str2 = string.Empty;
-			string str3 = string.Empty;
+			string binFile;
+			string config = string.Empty;
+			string key = string.Empty;
+			string keyID = string.Empty;
 			bool is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
 			this.ShowLog(Main.LocRM.GetString("Report_CBR_str0"), "Check CBR...");
 			// /validate must succeed before any report is attempted. Otherwise nothing is deleted
@@ -1697,44 +1697,44 @@ namespace DPKTool
 			{
 				if (string.IsNullOrWhiteSpace(configFile))
 				{
-					str1 = Setting.CFG_OA3TOOL;
-					str3 = Utils.ReadXmlNode(Main.DPK_XML_FILE, "/Key/ProductKeyID", null);
-					str = Main.DPK_BIN_FILE;
+					config = Setting.CFG_OA3TOOL;
+					keyID = Utils.ReadXmlNode(Main.DPK_XML_FILE, "/Key/ProductKeyID", null);
+					binFile = Main.DPK_BIN_FILE;
 				}
 				else
 				{
-					str1 = configFile;
+					config = configFile;
 					// For offline runs, the key ID is taken from the XML file name without its
 					// extension.
-					str3 = Path.GetFileNameWithoutExtension(Main.OFFLINE_TARGET_DPK_XML);
-					str = Main.OFFLINE_DPK_BIN_FILE;
+					keyID = Path.GetFileNameWithoutExtension(Main.OFFLINE_TARGET_DPK_XML);
+					binFile = Main.OFFLINE_DPK_BIN_FILE;
 				}
-				if (File.Exists(str))
+				if (File.Exists(binFile))
 				{
-					List<string> strs = new List<string>()
+					List<string> typeArgs = new List<string>()
 					{
 						"/c",
 						"type",
-						str
+						binFile
 					};
-					str2 = Utils.StartProcessStr("cmd.exe", strs).TrimEnd();
-					if (str2.Length > 29)
+					key = Utils.StartProcessStr("cmd.exe", typeArgs).TrimEnd();
+					if (key.Length > 29)
 					{
-						str2 = str2.Trim().Substring(str2.Length - 29);
+						key = key.Trim().Substring(key.Length - 29);
 					}
-					if (str2.Length != 29)
+					if (key.Length != 29)
 					{
-						str2 = string.Empty;
+						key = string.Empty;
 					}
 				}
 				this.ShowLog(Main.LocRM.GetString("Report_CBR_str1"), "Check CBR success!");
 				this.ShowLog(Main.LocRM.GetString("Report_CBR_str2"), "Report CBR...");
-				if (str1.Equals(Main.CFG_OFFLINE))
+				if (config.Equals(Main.CFG_OFFLINE))
 				{
 					// The offline report is retried until it succeeds or the user cancels. A
 					// missing output XML means the report is not accepted, and the input files are
 					// kept.
-					while (this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1), string.Format("/LogTrace=\"{0}\"", Main.OA3_LOG_FILE) }) != 0)
+					while (this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", config), string.Format("/LogTrace=\"{0}\"", Main.OA3_LOG_FILE) }) != 0)
 					{
 						this.ShowLog(Main.LocRM.GetString("Report_CBR_str6"), "Fail to report CBR");
 						if (this.OnWindow(() => MessageBox.Show(this, Main.LocRM.GetString("Report_CBR_str6"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.RetryCancel, MessageBoxIcon.Hand)) == System.Windows.Forms.DialogResult.Cancel)
@@ -1754,16 +1754,16 @@ namespace DPKTool
 				}
 				else
 				{
-					while (this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1), string.Format("/LogTrace=\"{0}\"", Main.OA3_LOG_FILE) }) != 0)
+					while (this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", config), string.Format("/LogTrace=\"{0}\"", Main.OA3_LOG_FILE) }) != 0)
 					{
 						// One specific exit code shows a message and ends the report. Other
 						// failures clean up the temporary XMLs and offer a retry.
-						bool flag = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
-						if (!flag)
+						bool cannotStart = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", config) }).Equals(-1073741516L));
+						if (!cannotStart)
 						{
-							flag = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
+							cannotStart = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", config) }).Equals(-1073741516L));
 						}
-						if (flag)
+						if (cannotStart)
 						{
 							this.OnWindow(() => MessageBox.Show(Main.LocRM.GetString("Report_CBR_str5"), Main.LocRM.GetString("sysinfo"), MessageBoxButtons.OK, MessageBoxIcon.Hand));
 							Utils.DeleteFile(Main.TEMP_BIOSKEY);
@@ -1783,12 +1783,12 @@ namespace DPKTool
 					for (int i = 1; i <= 3; i++)
 					{
 						this.ShowLog(string.Concat(Main.LocRM.GetString("Report_CBR_str8"), i), string.Concat("Repeat report CBR:", i));
-						bool is64BitOperatingSystem1 = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
-						if (!is64BitOperatingSystem1)
+						bool cannotStart = (is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, true, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", config) }).Equals(-1073741516L));
+						if (!cannotStart)
 						{
-							is64BitOperatingSystem1 = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", str1) }).Equals(-1073741516L));
+							cannotStart = (!is64BitOperatingSystem ? false : this.StartProcess(Main.OA3TOOL, false, new object[] { "/Report", string.Format("/ConfigFile=\"{0}\"", config) }).Equals(-1073741516L));
 						}
-						if (is64BitOperatingSystem1)
+						if (cannotStart)
 						{
 							break;
 						}
@@ -1796,26 +1796,26 @@ namespace DPKTool
 					}
 				}
 				// The OA3 trace log is kept per key under OA3_LOG, named by the key ID.
-				string str4 = string.Concat(Main.CURRENT_DIR_PATH, "OA3_LOG\\", str3, ".log");
-				string str5 = string.Concat(Main.CURRENT_DIR_PATH, "OA3_LOG\\");
-				if (!Directory.Exists(str5))
+				string keyLogFile = string.Concat(Main.CURRENT_DIR_PATH, "OA3_LOG\\", keyID, ".log");
+				string keyLogFolder = string.Concat(Main.CURRENT_DIR_PATH, "OA3_LOG\\");
+				if (!Directory.Exists(keyLogFolder))
 				{
-					Directory.CreateDirectory(str5);
+					Directory.CreateDirectory(keyLogFolder);
 				}
-				File.Copy(Main.OA3_LOG_FILE, str4, true);
+				File.Copy(Main.OA3_LOG_FILE, keyLogFile, true);
 				this.ShowLog(Main.LocRM.GetString("Report_CBR_str3"), "Reporting CBR success");
-				this.ShowLog(string.Concat("Key ID:", str3), string.Concat("Key ID:", str3));
-				if (str2.Length > 0)
+				this.ShowLog(string.Concat("Key ID:", keyID), string.Concat("Key ID:", keyID));
+				if (key.Length > 0)
 				{
-					this.ShowLog(string.Concat("Key:", str2), string.Concat("Key:", str2));
+					this.ShowLog(string.Concat("Key:", key), string.Concat("Key:", key));
 				}
 				// The marker file records the reported key ID. Its existence drives the colours
 				// and skips the network check on later runs.
 				using (StreamWriter streamWriter = File.CreateText(Main.REPORT_LOG_FILE))
 				{
-					streamWriter.WriteLine(str3);
+					streamWriter.WriteLine(keyID);
 				}
-				this.ShowDpkOrSnInfo(str3, str2, null);
+				this.ShowDpkOrSnInfo(keyID, key, null);
 				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals("2"))
 				{
 					InjectSN injectSN = new InjectSN(this)
@@ -1825,7 +1825,7 @@ namespace DPKTool
 					this.OnWindow(() => injectSN.ShowDialog(this));
 					if (Utils.NEW_INJECTED_SN.Length > 0)
 					{
-						this.ShowDpkOrSnInfo(str3, str2, Utils.NEW_INJECTED_SN);
+						this.ShowDpkOrSnInfo(keyID, key, Utils.NEW_INJECTED_SN);
 					}
 				}
 				this.ShowLog(Main.LocRM.GetString("Form1_Load_str01"), "END");
