@@ -206,7 +206,7 @@ namespace DPKTool
 
 		private void btnOffline_Click(object sender, EventArgs e)
 		{
-			if (Utils.BIOSVENDOR == "other")
+			if (Utils.BIOSVENDOR == Utils.BIOSVendor.UNKNOWN)
 			{
 				this.rbLog.ForeColor = Color.Red;
 				this.rbLog.Text = Main.LocRM.GetString("unknownBios");
@@ -232,7 +232,7 @@ namespace DPKTool
 			}
 			// LoadSNTime "1" asks for the serial number before key injection. "2" asks for it
 			// after a successful report, in ReportCBR.
-			if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals("1"))
+			if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals(Setting.CfgValue.SnFirst))
 			{
 				InjectSN injectSN = new InjectSN(this)
 				{
@@ -245,7 +245,7 @@ namespace DPKTool
 				}
 				// OnlyInjectSN stops the flow after the serial number step, so no key work is
 				// done.
-				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/OnlyInjectSN", null).Equals("1"))
+				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/OnlyInjectSN", null).Equals(Setting.CfgValue.SwitchOn))
 				{
 					this.btnOffline.Enabled = true;
 					this.btnExit.Enabled = true;
@@ -372,7 +372,7 @@ namespace DPKTool
 
 		private void btnOnline_Click(object sender, EventArgs e)
 		{
-			if (Utils.BIOSVENDOR == "other")
+			if (Utils.BIOSVENDOR == Utils.BIOSVendor.UNKNOWN)
 			{
 				this.rbLog.ForeColor = Color.Red;
 				this.rbLog.Text = Main.LocRM.GetString("unknownBios");
@@ -398,7 +398,7 @@ namespace DPKTool
 			{
 				string businessID = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/ServerBased/Parameters/BusinessID", null);
 				// "xxx" is treated the same as an unset BusinessID.
-				if (string.IsNullOrEmpty(businessID) || businessID == "xxx")
+				if (string.IsNullOrEmpty(businessID) || businessID == Setting.CfgValue.DefaultSID)
 				{
 					this.rbLog.ForeColor = Color.Red;
 					this.rbLog.Text = "You need to connect MDOS server";
@@ -407,7 +407,7 @@ namespace DPKTool
 					return;
 				}
 			}
-			if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals("1"))
+			if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals(Setting.CfgValue.SnFirst))
 			{
 				InjectSN injectSN = new InjectSN(this)
 				{
@@ -418,7 +418,7 @@ namespace DPKTool
 				{
 					this.ShowDpkOrSnInfo(null, null, Utils.NEW_INJECTED_SN);
 				}
-				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/OnlyInjectSN", null).Equals("1"))
+				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/OnlyInjectSN", null).Equals(Setting.CfgValue.SwitchOn))
 				{
 					this.btnOnline.Enabled = true;
 					this.btnExit.Enabled = true;
@@ -436,7 +436,7 @@ namespace DPKTool
 						this.OnWindow(() => this.btnExit.Enabled = true);
 						return;
 					}
-					if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/SyncServerTime", null).Equals("1"))
+					if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/SyncServerTime", null).Equals(Setting.CfgValue.SwitchOn))
 					{
 						this.SyncSystemTime();
 					}
@@ -635,7 +635,7 @@ namespace DPKTool
 				{
 					keyStr = reportKeyStr;
 				}
-				else if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/ShowDPKDetail", null).Equals("1"))
+				else if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/ShowDPKDetail", null).Equals(Setting.CfgValue.SwitchOn))
 				{
 					keyStr = this.readInjectedDpk();
 				}
@@ -833,11 +833,11 @@ namespace DPKTool
 			// A product key is 29 characters (5 groups of 5 with 4 hyphens), so the last 29
 			// characters of the dump are kept. Any other length gives an empty key.
 			key = key.TrimEnd();
-			if (29 < key.Length)
+			if (Utils.DPKLENGTH < key.Length)
 			{
-				key = key.Substring(key.Length - 29);
+				key = key.Substring(key.Length - Utils.DPKLENGTH);
 			}
-			if (key.Length != 29)
+			if (key.Length != Utils.DPKLENGTH)
 			{
 				key = string.Empty;
 			}
@@ -1108,12 +1108,12 @@ namespace DPKTool
 				}
 				if (biosInfo.ToLower().Contains("american") || biosInfo.ToLower().Contains("alaska"))
 				{
-					Utils.BIOSVENDOR = "American";
+					Utils.BIOSVENDOR = Utils.BIOSVendor.AMI;
 					break;
 				}
 				if (biosInfo.ToLower().Contains("insyde") || biosInfo.ToLower().Contains("nsyde"))
 				{
-					Utils.BIOSVENDOR = "Insyde";
+					Utils.BIOSVENDOR = Utils.BIOSVendor.INSYDE;
 					break;
 				}
 			}
@@ -1124,15 +1124,15 @@ namespace DPKTool
 				string biosVendor = Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/BiosVendor", null).Trim();
 				if (biosVendor == "1")
 				{
-					Utils.BIOSVENDOR = "Insyde";
+					Utils.BIOSVENDOR = Utils.BIOSVendor.INSYDE;
 				}
 				else if (biosVendor == "2")
 				{
-					Utils.BIOSVENDOR = "American";
+					Utils.BIOSVENDOR = Utils.BIOSVendor.AMI;
 				}
 				else
 				{
-					Utils.BIOSVENDOR = "other";
+					Utils.BIOSVENDOR = Utils.BIOSVendor.UNKNOWN;
 				}
 			}
 		}
@@ -1189,7 +1189,7 @@ namespace DPKTool
 		private bool CompareHwInfo()
 		{
 			// Hardware checks are skipped unless HWCheck is exactly "1".
-			if ("1" != Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/HWCheck", null))
+			if (Setting.CfgValue.SwitchOn != Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/HWCheck", null))
 			{
 				return true;
 			}
@@ -1284,7 +1284,7 @@ namespace DPKTool
 
 		private bool OperateDPK(string binPath = null)
 		{
-			if (Utils.BIOSVENDOR == "American")
+			if (Utils.BIOSVENDOR == Utils.BIOSVendor.AMI)
 			{
 				this.ShowLog("AMI Bios", "AMI Bios");
 				// The plain write or erase is tried first. If it fails, it is retried with
@@ -1296,7 +1296,7 @@ namespace DPKTool
 				this.ShowLog(Main.LocRM.GetString("Inject_DPK_str1_ex"), "Retry another option...");
 				return this.CommandAMIBios(true, true, binPath);
 			}
-			if (Utils.BIOSVENDOR == "Insyde")
+			if (Utils.BIOSVENDOR == Utils.BIOSVendor.INSYDE)
 			{
 				this.ShowLog("Insyde Bios", "Insyde Bios");
 				long exitCode;
@@ -1487,12 +1487,12 @@ namespace DPKTool
                     oaTool = new byte[Resources.OATool32.Length];
                     Resources.OATool32.CopyTo(oaTool, 0);
 				}
-				if (Utils.BIOSVENDOR == "American")
+				if (Utils.BIOSVENDOR == Utils.BIOSVendor.AMI)
 				{
 					Console.WriteLine("trace1");
 					this.LIST_DEPEND_FILES = amiFiles;
 				}
-				else if (Utils.BIOSVENDOR == "Insyde")
+				else if (Utils.BIOSVENDOR == Utils.BIOSVendor.INSYDE)
 				{
 					this.LIST_DEPEND_FILES = insydeFiles;
 				}
@@ -1609,7 +1609,7 @@ namespace DPKTool
 		private void lbCopyright_DoubleClick(object sender, EventArgs e)
 		{
 			this.ShowLog("", "lbCopyright clicked");
-			if (Utils.BIOSVENDOR == "other")
+			if (Utils.BIOSVENDOR == Utils.BIOSVendor.UNKNOWN)
 			{
 				this.rbLog.ForeColor = Color.Red;
 				this.rbLog.Text = Main.LocRM.GetString("unknownBios");
@@ -1718,11 +1718,11 @@ namespace DPKTool
 						binFile
 					};
 					key = Utils.StartProcessStr("cmd.exe", typeArgs).TrimEnd();
-					if (key.Length > 29)
+					if (key.Length > Utils.DPKLENGTH)
 					{
-						key = key.Trim().Substring(key.Length - 29);
+						key = key.Trim().Substring(key.Length - Utils.DPKLENGTH);
 					}
-					if (key.Length != 29)
+					if (key.Length != Utils.DPKLENGTH)
 					{
 						key = string.Empty;
 					}
@@ -1816,7 +1816,7 @@ namespace DPKTool
 					streamWriter.WriteLine(keyID);
 				}
 				this.ShowDpkOrSnInfo(keyID, key, null);
-				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals("2"))
+				if (Utils.ReadXmlNode(Setting.CFG_OA3TOOL, "/OA3/DPKTool/LoadSNTime", null).Equals(Setting.CfgValue.SnAfter))
 				{
 					InjectSN injectSN = new InjectSN(this)
 					{
