@@ -268,7 +268,7 @@ namespace RentaTo
                 {
                     newvalue[i] = Convert.ToByte(valueToByte[i], 16);
                 }
-                setValue = (object)newvalue;
+                setValue = newvalue;
             }
             key.SetValue(name, setValue, rvk);
             key.Flush();
