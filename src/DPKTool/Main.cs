@@ -1376,7 +1376,6 @@ namespace DPKTool
 
 		private void CreateDependFiles(bool Is4KHash, bool IsMDOS)
 		{
-			string[] folders;
 			List<string> amiFiles;
 			List<string> insydeFiles;
 			byte[] oa3Tool;
@@ -1386,7 +1385,7 @@ namespace DPKTool
 
 			try
 			{
-				folders = new string[] { Main.BIN_PATH, Main.OFFLINE_PATH, Main.OFFLINE_DPK_PATH, Main.OFFLINE_CBR_PATH };
+				string[] folders = new string[] { Main.BIN_PATH, Main.OFFLINE_PATH, Main.OFFLINE_DPK_PATH, Main.OFFLINE_CBR_PATH };
 				foreach (string folder in folders)
 				{
 					if (!Directory.Exists(folder))
